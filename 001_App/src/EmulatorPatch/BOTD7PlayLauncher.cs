@@ -1,0 +1,582 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+using System.Windows.Forms;
+
+sealed class PlayOptions
+{
+    public string Root = AppDomain.CurrentDomain.BaseDirectory;
+    public string Input;
+    public string Game;
+    public string Iso;
+    public string Session;
+    public string Preview;
+    public string SavesInput;
+    public string BugsReport;
+    public string Language = LauncherText.DefaultLanguage;
+    public bool ExplorationNoDayCost = true;
+    public bool ExplorationWasd = true;
+    public bool ApplyPatches = true;
+    public bool RandomPortraits = true;
+    public bool Mods = true;
+    public string CoordinateFile;
+    public bool Probe;
+    public bool PrepareOnly;
+    public int ProbeSeconds = 5;
+    public bool HeadlessProbe;
+    public bool Browser;
+    public bool RepairSaves;
+    public bool ClassicDosbox;
+    public bool DebugProbe;
+    public bool ExplorationAzerty;
+    public Action<string> Coordinates;
+    public Func<string, string> AppendCoordinate;
+    internal byte[] PortraitMap;
+    /// <summary>
+    /// Shallow copy: PortraitMap and the delegates are shared with the original.
+    /// </summary>
+    internal PlayOptions LaunchCopy()
+    {
+        return (PlayOptions)MemberwiseClone();
+    }
+    /// <summary>
+    /// Lines must start with the key exactly, without leading spaces; keys match
+    /// case-insensitively. Unknown lines are ignored, a repeated key takes its last value, and a
+    /// value that is not true/false throws.
+    /// </summary>
+    public void LoadPreferences()
+    {
+        string file = Path.Combine(Root, "OPTIONS.INI");
+        if (!File.Exists(file))
+            return;
+        foreach (string rawLine in File.ReadAllLines(file))
+        {
+            if (rawLine.StartsWith("language=", StringComparison.OrdinalIgnoreCase))
+                Language = LauncherText.ValidateLanguage(rawLine.Substring(rawLine.IndexOf('=') + 1).Trim().ToLowerInvariant());
+            else if (rawLine.StartsWith("exploration-no-day-cost=", StringComparison.OrdinalIgnoreCase))
+            {
+                bool value;
+                if (!bool.TryParse(rawLine.Substring(rawLine.IndexOf('=') + 1).Trim(), out value))
+                    throw new InvalidDataException("Invalid exploration setting in OPTIONS.INI.");
+                ExplorationNoDayCost = value;
+            }
+            else if (rawLine.StartsWith("exploration-wasd=", StringComparison.OrdinalIgnoreCase))
+            {
+                bool value;
+                if (!bool.TryParse(rawLine.Substring(rawLine.IndexOf('=') + 1).Trim(), out value))
+                    throw new InvalidDataException("Invalid exploration-wasd setting in OPTIONS.INI.");
+                ExplorationWasd = value;
+            }
+            else if (rawLine.StartsWith("exploration-azerty=", StringComparison.OrdinalIgnoreCase))
+            {
+                bool value;
+                if (!bool.TryParse(rawLine.Substring(rawLine.IndexOf('=') + 1).Trim(), out value))
+                    throw new InvalidDataException("Invalid exploration-azerty setting in OPTIONS.INI.");
+                ExplorationAzerty = value;
+            }
+            else if (rawLine.StartsWith("random-portraits=", StringComparison.OrdinalIgnoreCase))
+            {
+                bool value;
+                if (!bool.TryParse(rawLine.Substring(rawLine.IndexOf('=') + 1).Trim(), out value))
+                    throw new InvalidDataException("Invalid random-portraits setting in OPTIONS.INI.");
+                RandomPortraits = value;
+            }
+            else if (rawLine.StartsWith("mods=", StringComparison.OrdinalIgnoreCase))
+            {
+                bool value;
+                if (!bool.TryParse(rawLine.Substring(rawLine.IndexOf('=') + 1).Trim(), out value))
+                    throw new InvalidDataException("Invalid mods setting in OPTIONS.INI.");
+                Mods = value;
+            }
+            else if (rawLine.StartsWith("apply-patches=", StringComparison.OrdinalIgnoreCase))
+            {
+                bool value;
+                if (!bool.TryParse(rawLine.Substring(rawLine.IndexOf('=') + 1).Trim(), out value))
+                    throw new InvalidDataException("Invalid apply-patches setting in OPTIONS.INI.");
+                ApplyPatches = value;
+            }
+        }
+        // AZERTY wins when both flags are set, keeping the layouts exclusive.
+        if (ExplorationAzerty)
+            ExplorationWasd = false;
+    }
+    /// <summary>
+    /// A single patch setting covers both layouts; only the key mapping differs.
+    /// </summary>
+    internal bool NavigationEnabled
+    {
+        get { return ExplorationWasd || ExplorationAzerty; }
+    }
+    internal string NavigationName
+    {
+        get { return "WASD (QWERTY) / ZQSD (AZERTY)"; }
+    }
+    internal void SelectNavigation(bool azerty)
+    {
+        ExplorationAzerty = azerty;
+        ExplorationWasd = !azerty;
+    }
+    public void SavePreferences()
+    {
+        var options = Path.Combine(Root, "OPTIONS.INI");
+        // Written to a uniquely named temp file and then moved over, so a failed write never
+        // leaves a partial OPTIONS.INI. The finally block removes the temp file if the move did
+        // not happen.
+        var temp = options + "." + Guid.NewGuid().ToString("N") + ".TMP";
+        try
+        {
+            File.WriteAllText(temp,
+                "language=" + LauncherText.ValidateLanguage(Language) + "\r\n" +
+                "apply-patches=" + ApplyPatches.ToString().ToLowerInvariant() + "\r\n" +
+                "exploration-no-day-cost=" + ExplorationNoDayCost.ToString().ToLowerInvariant() + "\r\n" +
+                "exploration-wasd=" + ExplorationWasd.ToString().ToLowerInvariant() + "\r\n" +
+                "exploration-azerty=" + ExplorationAzerty.ToString().ToLowerInvariant() + "\r\n" +
+                "mods=" + Mods.ToString().ToLowerInvariant() + "\r\n" +
+                "random-portraits=" + RandomPortraits.ToString().ToLowerInvariant() + "\r\n", new UTF8Encoding(false));
+            EmulatorPatch.Patcher.MoveFileReplacing(temp, options);
+        }
+        finally
+        {
+            if (File.Exists(temp))
+                File.Delete(temp);
+        }
+    }
+    /// <summary>
+    /// With ApplyPatches off, no site is applied at all, not even one with an empty Kind. An empty
+    /// Kind is applied whenever patches are on. An unknown Kind throws.
+    /// </summary>
+    internal bool Enables(string option)
+    {
+        if (!ApplyPatches)
+            return false;
+        if (string.IsNullOrEmpty(option))
+            return true;
+        if (option == "exploration-no-day-cost")
+            return ExplorationNoDayCost;
+        if (option == "exploration-wasd")
+            return NavigationEnabled;
+        throw new InvalidDataException("Unknown patch setting: " + option);
+    }
+}
+
+namespace EmulatorPatch
+{
+    sealed class GamePatcher
+    {
+        private StreamReader reader;
+        private StreamWriter writer;
+        private StreamWriter log;
+        private int sequence;
+        private Action<string> coordinates;
+
+        [System.Runtime.InteropServices.DllImport("kernel32.dll", EntryPoint = "GetShortPathName", CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
+        private static extern uint GetShortPathName(string path, System.Text.StringBuilder result, uint size);
+
+        /// <summary>
+        /// Gets the short path form so the path written into the config is pure ASCII. If
+        /// GetShortPathName fails (returns 0), the long path is used. Any non-ASCII character left,
+        /// or a quote or line break that would break the config line, throws.
+        /// </summary>
+        private static string AsciiPath(string path)
+        {
+            var result = new System.Text.StringBuilder(4096);
+            string value = GetShortPathName(path, result, 4096) > 0 ? result.ToString() : path;
+            foreach (char c in value)
+                if (c > 127)
+                    throw new IOException(StringTables.StringTable.A());
+            if (value.IndexOf('"') >= 0 || value.IndexOf('\n') >= 0 || value.IndexOf('\r') >= 0)
+                throw new IOException(StringTables.StringTable.a());
+            return value;
+        }
+
+        /// <summary>
+        /// The hash text is compared by exact string equality with the table's hashes, so its
+        /// format must match theirs.
+        /// </summary>
+        private static string Sha256(string path)
+        {
+            using (var stream = File.OpenRead(path))
+            using (var sha256 = System.Security.Cryptography.SHA256.Create())
+                return BitConverter.ToString(sha256.ComputeHash(stream)).Replace(StringTables.StringTable.B(), StringTables.StringTable.b()).ToLowerInvariant();
+        }
+
+        private static byte[] HexBytes(string value)
+        {
+            var bytes = new byte[value.Length / 2];
+            for (int i = 0; i < bytes.Length; i++)
+                bytes[i] = Convert.ToByte(value.Substring(i * 2, 2), 16);
+            return bytes;
+        }
+
+        /// <summary>
+        /// An offset out of range gives false instead of throwing, so callers can probe near the
+        /// ends of the data.
+        /// </summary>
+        private static bool SequenceAt(byte[] data, int offset, byte[] needle)
+        {
+            if (offset < 0 || offset > data.Length - needle.Length)
+                return false;
+            for (int i = 0; i < needle.Length; i++)
+                if (data[offset + i] != needle[i])
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// Every table entry becomes a group even when Enables filters out all its sections. Such a
+        /// group can still match a hash, but FindImage will then throw.
+        /// </summary>
+        private static List<PatchGroup> Targets(PlayOptions options)
+        {
+            var result = new List<PatchGroup>();
+            PatchGroup target = null;
+            foreach (EmbeddedTable.TableEntry definition in EmbeddedTable.GetEntries())
+            {
+                target = new PatchGroup { Name = definition.Name };
+                target.Hashes.AddRange(definition.Hashes);
+                result.Add(target);
+                foreach (EmbeddedTable.TableSection patch in definition.Sections)
+                    if (options.Enables(patch.Kind))
+                        target.Sites.Add(new PatchSite { Offset = patch.Start, SearchBytes = patch.Key, ReplaceBytes = patch.Payload, Label = patch.Tag });
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Flushed after every line so the log survives an abrupt end. With show false, text goes
+        /// only to the file.
+        /// </summary>
+        private void Log(string text, bool show = true)
+        {
+            if (log != null)
+            {
+                log.WriteLine(DateTime.UtcNow.ToString(StringTables.StringTable.C()) + StringTables.StringTable.c() + text);
+                log.Flush();
+            }
+            if (show && coordinates != null)
+                coordinates(text);
+        }
+
+        /// <summary>
+        /// Each request carries a new sequence number. The reply is read up to the end marker with
+        /// that same number, so a leftover line from an earlier reply cannot satisfy it. A closed
+        /// stream or a wrong header throws, and a stalled read fails after the 15 s ReceiveTimeout.
+        /// </summary>
+        private string Command(string text)
+        {
+            int current = sequence = sequence + 1;
+            writer.WriteLine(StringTables.StringTable.D() + current + StringTables.StringTable.c() + text);
+            writer.Flush();
+            var sb = new System.Text.StringBuilder();
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                sb.AppendLine(line);
+                if (line == StringTables.StringTable.d() + current)
+                    break;
+            }
+            string result = sb.ToString();
+            if (line == null || !result.StartsWith(StringTables.StringTable.E() + current + StringTables.StringTable.e()))
+                throw new IOException(StringTables.StringTable.F() + text + StringTables.StringTable.f() + result);
+            return result;
+        }
+
+        /// <summary>
+        /// Finds the one base at which every site holds either its original or its replaced bytes,
+        /// so memory that is already patched still matches. Returns -1 if no base fits and throws
+        /// if two different bases fit. Needs at least one site, because Sites[0] throws on an empty
+        /// list.
+        /// </summary>
+        private static int FindImage(byte[] data, PatchGroup target)
+        {
+            PatchSite first = target.Sites[0];
+            int found = -1;
+            for (int i = 0; i <= data.Length - first.SearchBytes.Length; i++)
+            {
+                if (SequenceAt(data, i, first.SearchBytes) || SequenceAt(data, i, first.ReplaceBytes))
+                {
+                    int candidate = i - first.Offset;
+                    // A match too near the start of the data for the first site's offset cannot be
+                    // a base.
+                    if (candidate < 0)
+                        continue;
+                    bool compatible = true;
+                    foreach (PatchSite site in target.Sites)
+                        if (!(SequenceAt(data, candidate + site.Offset, site.SearchBytes) || SequenceAt(data, candidate + site.Offset, site.ReplaceBytes)))
+                        {
+                            compatible = false;
+                            break;
+                        }
+                    if (compatible)
+                    {
+                        if (found >= 0 && found != candidate)
+                            throw new IOException(StringTables.StringTable.G());
+                        found = candidate;
+                    }
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// Sends the bytes in chunks of 32. Every reply must contain the acknowledgement text, or
+        /// the write counts as failed.
+        /// </summary>
+        private void Dump(int start, byte[] bytes)
+        {
+            for (int offset = 0; offset < bytes.Length; offset += 32)
+            {
+                var line = new System.Text.StringBuilder(StringTables.StringTable.g() + (start + offset).ToString(StringTables.StringTable.H()));
+                for (int i = offset; i < Math.Min(offset + 32, bytes.Length); i++)
+                    line.Append(StringTables.StringTable.h() + bytes[i].ToString(StringTables.StringTable.I()) + StringTables.StringTable.i());
+                if (!Command(line.ToString()).Contains(StringTables.StringTable.J()))
+                    throw new IOException(StringTables.StringTable.j());
+            }
+        }
+
+        private string Config(PreparedGame prepared, PlayOptions options, int port)
+        {
+            var sb = new System.Text.StringBuilder(StringTables.StringTable.K() + (options.HeadlessProbe ? StringTables.StringTable.L() : StringTables.StringTable.k()) + StringTables.StringTable.l());
+            sb.Append(StringTables.StringTable.M() + port + StringTables.StringTable.f());
+            sb.Append(StringTables.StringTable.m() + (options.Probe ? StringTables.StringTable.n() : StringTables.StringTable.N()) + StringTables.StringTable.O() + AsciiPath(prepared.GameDirectory) + StringTables.StringTable.o());
+            // An ISO takes precedence over a CD directory. With neither, no CD line is written.
+            if (!String.IsNullOrEmpty(prepared.IsoPath))
+                sb.Append(StringTables.StringTable.P() + AsciiPath(prepared.IsoPath) + StringTables.StringTable.p());
+            else if (!String.IsNullOrEmpty(prepared.CdDirectory))
+                sb.Append(StringTables.StringTable.Q() + AsciiPath(prepared.CdDirectory) + StringTables.StringTable.q());
+            sb.Append(StringTables.StringTable.R());
+            return sb.ToString();
+        }
+
+        public int Run(PlayOptions options, Action<string> show)
+        {
+            System.Diagnostics.Process process = null;
+            System.Net.Sockets.TcpListener listener = null;
+            System.Net.Sockets.TcpClient client = null;
+            string edited = null;
+            coordinates = show;
+            try
+            {
+                // The Game and Iso options override whatever Prepare found.
+                PreparedGame prepared = GameImport.Prepare(Path.GetFullPath(options.Root), options.Input, show);
+                if (options.Game != null)
+                    prepared.GameDirectory = Path.GetFullPath(options.Game);
+                if (options.Iso != null)
+                    prepared.IsoPath = Path.GetFullPath(options.Iso);
+                string gameExe = Path.Combine(prepared.GameDirectory, StringTables.StringTable.r());
+                string before = Sha256(gameExe);
+                PatchGroup matched = null;
+                // No break: if several entries list the same hash, the last one wins.
+                foreach (PatchGroup candidate in Targets(options))
+                    if (candidate.Hashes.Contains(before))
+                        matched = candidate;
+                if (matched == null)
+                    throw new IOException(StringTables.StringTable.S());
+                // Saves are repaired even when PrepareOnly returns right after.
+                SaveRepairer.RepairDirectory(prepared.GameDirectory, matched.Name, show);
+                if (options.PrepareOnly)
+                {
+                    show(StringTables.StringTable.s() + matched.Name + StringTables.StringTable.T());
+                    return 0;
+                }
+                string patchLauncher = Path.Combine(options.Root, StringTables.StringTable.t(), StringTables.StringTable.U());
+                if (!File.Exists(patchLauncher))
+                    throw new FileNotFoundException(StringTables.StringTable.u());
+                // Without a Session option, each run gets a new directory under the temp path.
+                string session = options.Session != null ? Path.GetFullPath(options.Session) : Path.Combine(Path.GetTempPath(), StringTables.StringTable.V(), Guid.NewGuid().ToString(StringTables.StringTable.v()));
+                Directory.CreateDirectory(session);
+                log = new StreamWriter(Path.Combine(session, StringTables.StringTable.W()), false, new UTF8Encoding(false));
+                Log(StringTables.StringTable.w() + matched.Name + StringTables.StringTable.X() + before, false);
+                Log(StringTables.StringTable.x() + (options.ExplorationNoDayCost ? StringTables.StringTable.y() : StringTables.StringTable.Y()), false);
+                Log(StringTables.StringTable.Z(), true);
+                // Port 0 lets the OS pick a free loopback port, and that port is written into the
+                // config. The listener stops after one client, so no second connection is
+                // accepted.
+                listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                listener.Start();
+                int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                File.WriteAllText(Path.Combine(session, StringTables.StringTable.z()), Config(prepared, options, port), new UTF8Encoding(false));
+                var requested = new System.Diagnostics.ProcessStartInfo(patchLauncher, StringTables.StringTable.aA() + (options.HeadlessProbe ? StringTables.StringTable.aa() : StringTables.StringTable.b()));
+                requested.WorkingDirectory = session;
+                requested.UseShellExecute = false;
+                if (options.Probe)
+                    requested.EnvironmentVariables[StringTables.StringTable.aB()] = StringTables.StringTable.ab();
+                process = System.Diagnostics.Process.Start(requested);
+                var timer = System.Diagnostics.Stopwatch.StartNew();
+                // Fails early if the emulator exits, otherwise after 30 s.
+                while (!listener.Pending())
+                {
+                    if (process.HasExited || timer.ElapsedMilliseconds > 30000)
+                        throw new IOException(StringTables.StringTable.aC());
+                    System.Threading.Thread.Sleep(100);
+                }
+                client = listener.AcceptTcpClient();
+                listener.Stop();
+                listener = null;
+                client.ReceiveTimeout = 15000;
+                client.SendTimeout = 15000;
+                reader = new StreamReader(client.GetStream(), Encoding.UTF8);
+                writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = StringTables.StringTable.f() };
+                Command(StringTables.StringTable.ac());
+                var original = File.ReadAllBytes(gameExe);
+                // The entry point's file offset, from the MZ header: header paragraphs (offset 8)
+                // times 16, plus CS (offset 22) times 16, plus IP (offset 20). For example 0x20
+                // paragraphs, CS 0x10 and IP 0x40 give 512 + 256 + 64 = 832.
+                int imageBase = BitConverter.ToUInt16(original, 8) * 16 + BitConverter.ToUInt16(original, 22) * 16 + BitConverter.ToUInt16(original, 20);
+                var sample = new byte[16];
+                // These 16 bytes at the entry point are what the memory report must begin with. A
+                // file shorter than imageBase + 16 makes Array.Copy throw, and Run then returns 1.
+                Array.Copy(original, imageBase, sample, 0, 16);
+                string realReport = Path.Combine(session, StringTables.StringTable.aD());
+                bool match = false;
+                timer.Restart();
+                while (!match && timer.ElapsedMilliseconds < 10000)
+                {
+                    System.Threading.Thread.Sleep(250);
+                    Command(StringTables.StringTable.ad());
+                    Command(StringTables.StringTable.aE());
+                    match = File.Exists(realReport) && SequenceAt(File.ReadAllBytes(realReport), 0, sample);
+                    if (!match)
+                    {
+                        string real = Command(StringTables.StringTable.ae());
+                        match = real.Contains(StringTables.StringTable.aF()) && real.Contains(StringTables.StringTable.af());
+                    }
+                    if (!match)
+                        Command(StringTables.StringTable.aG());
+                }
+                // Removed so that a reused Session directory never begins with an old report.
+                if (File.Exists(realReport))
+                    File.Delete(realReport);
+                if (!match)
+                    throw new IOException(StringTables.StringTable.ag());
+                Log(StringTables.StringTable.aH(), false);
+                Command(StringTables.StringTable.aG());
+                timer.Restart();
+                int loadBase = -1;
+                edited = Path.Combine(session, StringTables.StringTable.ah());
+                // Polls every 2 s for up to 90 s, since the game may take a while to reach the
+                // state being scanned.
+                while (loadBase < 0 && timer.ElapsedMilliseconds < 90000)
+                {
+                    System.Threading.Thread.Sleep(2000);
+                    if (process.HasExited)
+                        throw new IOException(StringTables.StringTable.aI());
+                    Command(StringTables.StringTable.ad());
+                    string memory = Command(StringTables.StringTable.ae());
+                    if (memory.Contains(StringTables.StringTable.aF()) && memory.Contains(StringTables.StringTable.af()))
+                    {
+                        // The old dump is deleted first so a failed dump request cannot leave
+                        // stale bytes to be scanned.
+                        if (File.Exists(edited))
+                            File.Delete(edited);
+                        Command(StringTables.StringTable.ai());
+                        int found = File.Exists(edited) ? FindImage(File.ReadAllBytes(edited), matched) : -1;
+                        if (found >= 0)
+                            loadBase = found + 0x100000;
+                    }
+                    if (loadBase < 0)
+                        Command(StringTables.StringTable.aG());
+                }
+                if (loadBase < 0)
+                    throw new IOException(StringTables.StringTable.aJ());
+                Log(StringTables.StringTable.aj() + loadBase.ToString(StringTables.StringTable.H()), false);
+                // All sites are written before any is checked, so a mismatch found below reflects
+                // the final state of memory, not a partly written one.
+                for (int index = matched.Sites.Count - 1; index >= 0; index--)
+                    Dump(loadBase + matched.Sites[index].Offset, matched.Sites[index].ReplaceBytes);
+                Command(StringTables.StringTable.ai());
+                var afterBytes = File.ReadAllBytes(edited);
+                foreach (PatchSite site in matched.Sites)
+                    if (!SequenceAt(afterBytes, loadBase - 0x100000 + site.Offset, site.ReplaceBytes))
+                    {
+                        // A copy of the dump is kept in the session so the failed site can be
+                        // inspected.
+                        File.Copy(edited, Path.Combine(session, StringTables.StringTable.aK()), true);
+                        throw new IOException(StringTables.StringTable.ak() + site.Label + StringTables.StringTable.aL() + (loadBase + site.Offset).ToString(StringTables.StringTable.H()) + StringTables.StringTable.al());
+                    }
+                File.Delete(edited);
+                // Patches go only to emulator memory. The executable on disk must still hash the
+                // same as before.
+                if (Sha256(gameExe) != before)
+                    throw new IOException(StringTables.StringTable.aM());
+                Log(StringTables.StringTable.am(), false);
+                Command(StringTables.StringTable.aG());
+                Log(StringTables.StringTable.aN(), true);
+                if (options.Probe)
+                {
+                    // Clamped to 1–30 seconds: 0 waits 1 s and 45 waits 30 s.
+                    System.Threading.Thread.Sleep(Math.Max(1, Math.Min(30, options.ProbeSeconds)) * 1000);
+                    if (process.HasExited)
+                        throw new IOException(StringTables.StringTable.an());
+                    Command(StringTables.StringTable.ad());
+                    Log(StringTables.StringTable.aO() + Command(StringTables.StringTable.ao()), false);
+                    Log(StringTables.StringTable.aP() + Command(StringTables.StringTable.ap()), false);
+                    Log(StringTables.StringTable.aQ() + Command(StringTables.StringTable.aq()), false);
+                    Command(StringTables.StringTable.aR());
+                    var location = File.ReadAllBytes(Path.Combine(session, StringTables.StringTable.ar()));
+                    Log(StringTables.StringTable.aS() + location[0].ToString(StringTables.StringTable.I()), false);
+                    if (location[0] == 3)
+                    {
+                        Command(StringTables.StringTable.@as());
+                        var text = File.ReadAllBytes(Path.Combine(session, StringTables.StringTable.aT()));
+                        var chars = new System.Text.StringBuilder();
+                        // Takes every other byte and turns non-printable values into spaces. A
+                        // line break follows every 160 bytes (80 pairs), so lines are 80
+                        // characters.
+                        for (int i = 0; i + 1 < text.Length; i += 2)
+                        {
+                            chars.Append(text[i] < 32 || text[i] >= 127 ? ' ' : (char)text[i]);
+                            if (i % 160 == 158)
+                                chars.AppendLine();
+                        }
+                        Log(StringTables.StringTable.at() + chars, false);
+                    }
+                    process.Kill();
+                    process.WaitForExit();
+                }
+                else
+                    process.WaitForExit();
+                if (Sha256(gameExe) != before)
+                    throw new IOException(StringTables.StringTable.aU());
+                Log(StringTables.StringTable.au(), true);
+                return 0;
+            }
+            catch (Exception exception)
+            {
+                // Any failure kills a running emulator and returns 1. The finally block still
+                // closes the connection and the log and deletes the dump.
+                Log(StringTables.StringTable.aV() + exception.Message, true);
+                if (process != null && !process.HasExited)
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
+                return 1;
+            }
+            finally
+            {
+                if (edited != null && File.Exists(edited)) File.Delete(edited);
+                if (client != null) client.Close();
+                if (listener != null) listener.Stop();
+                if (log != null) log.Dispose();
+            }
+        }
+
+        private sealed class PatchSite
+        {
+            public int Offset;
+            public byte[] SearchBytes;
+            public byte[] ReplaceBytes;
+            public string Label;
+        }
+
+        private sealed class PatchGroup
+        {
+            public string Name;
+            public List<string> Hashes = new List<string>();
+            public List<PatchSite> Sites = new List<PatchSite>();
+        }
+    }
+}
