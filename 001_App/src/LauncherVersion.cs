@@ -2,6 +2,10 @@ using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
+[assembly: System.Reflection.AssemblyVersion(LauncherVersion.Binary)]
+[assembly: System.Reflection.AssemblyFileVersion(LauncherVersion.Binary)]
+[assembly: System.Reflection.AssemblyInformationalVersion(LauncherVersion.Current)]
+
 /// <summary>
 /// Binary must stay in step with Current, adding the fourth part.
 /// </summary>

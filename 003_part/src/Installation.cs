@@ -67,7 +67,7 @@ static class Installation {
                     }
                 }
             }
-            foreach (string required in new[] { "PLAY-AL-MARS.exe", "AL-MARS-LINK.EXE", @"DOSBOX\DOSBOX-X.EXE", @"BROWSER\INDEX.HTML", @"LICENSES\SOURCES.TXT" })
+            foreach (string required in new[] { "PLAY-AL-MARS.exe", "AL-MARS-LINK.EXE", "DOSBOX/DOSBOX-X.EXE", "BROWSER/INDEX.HTML", "LICENSES/SOURCES.TXT" })
                 if (!File.Exists(Path.Combine(staged, required))) throw new InvalidDataException("Incomplete package: " + required);
             Directory.Move(staged, target);
             return target;

@@ -275,8 +275,8 @@ internal sealed class InstallerWindow : Form
                     {
                         // The same expected hash is passed to both Update and Install, so either
                         // path checks the payload against it.
-                        if (Directory.Exists(target)) Installation.Update(payload, target, "cc92d5f7088a4ac241ca1356407329da7ff09bd17b07bae1d9997b7cda3cea73", null, stableReturn);
-                        else Installation.Install(payload, target, "cc92d5f7088a4ac241ca1356407329da7ff09bd17b07bae1d9997b7cda3cea73");
+                        if (Directory.Exists(target)) Installation.Update(payload, target, BuildInfo.PayloadSha256, null, stableReturn);
+                        else Installation.Install(payload, target, BuildInfo.PayloadSha256);
                         return target;
                     }
                 });

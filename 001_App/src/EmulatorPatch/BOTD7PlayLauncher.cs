@@ -185,9 +185,9 @@ namespace EmulatorPatch
             string value = GetShortPathName(path, result, 4096) > 0 ? result.ToString() : path;
             foreach (char c in value)
                 if (c > 127)
-                    throw new IOException(StringTables.StringTable.A());
+                    throw new IOException(App.Localization.StringTable.Text0());
             if (value.IndexOf('"') >= 0 || value.IndexOf('\n') >= 0 || value.IndexOf('\r') >= 0)
-                throw new IOException(StringTables.StringTable.a());
+                throw new IOException(App.Localization.StringTable.Text1());
             return value;
         }
 
@@ -199,7 +199,7 @@ namespace EmulatorPatch
         {
             using (var stream = File.OpenRead(path))
             using (var sha256 = System.Security.Cryptography.SHA256.Create())
-                return BitConverter.ToString(sha256.ComputeHash(stream)).Replace(StringTables.StringTable.B(), StringTables.StringTable.b()).ToLowerInvariant();
+                return BitConverter.ToString(sha256.ComputeHash(stream)).Replace(App.Localization.StringTable.Text2(), App.Localization.StringTable.Text3()).ToLowerInvariant();
         }
 
         private static byte[] HexBytes(string value)
@@ -252,7 +252,7 @@ namespace EmulatorPatch
         {
             if (log != null)
             {
-                log.WriteLine(DateTime.UtcNow.ToString(StringTables.StringTable.C()) + StringTables.StringTable.c() + text);
+                log.WriteLine(DateTime.UtcNow.ToString(App.Localization.StringTable.Text4()) + App.Localization.StringTable.Text5() + text);
                 log.Flush();
             }
             if (show && coordinates != null)
@@ -267,19 +267,19 @@ namespace EmulatorPatch
         private string Command(string text)
         {
             int current = sequence = sequence + 1;
-            writer.WriteLine(StringTables.StringTable.D() + current + StringTables.StringTable.c() + text);
+            writer.WriteLine(App.Localization.StringTable.Text6() + current + App.Localization.StringTable.Text5() + text);
             writer.Flush();
             var sb = new System.Text.StringBuilder();
             string line;
             while ((line = reader.ReadLine()) != null)
             {
                 sb.AppendLine(line);
-                if (line == StringTables.StringTable.d() + current)
+                if (line == App.Localization.StringTable.Text7() + current)
                     break;
             }
             string result = sb.ToString();
-            if (line == null || !result.StartsWith(StringTables.StringTable.E() + current + StringTables.StringTable.e()))
-                throw new IOException(StringTables.StringTable.F() + text + StringTables.StringTable.f() + result);
+            if (line == null || !result.StartsWith(App.Localization.StringTable.Text8() + current + App.Localization.StringTable.Text9()))
+                throw new IOException(App.Localization.StringTable.Text10() + text + App.Localization.StringTable.Text11() + result);
             return result;
         }
 
@@ -312,7 +312,7 @@ namespace EmulatorPatch
                     if (compatible)
                     {
                         if (found >= 0 && found != candidate)
-                            throw new IOException(StringTables.StringTable.G());
+                            throw new IOException(App.Localization.StringTable.Text12());
                         found = candidate;
                     }
                 }
@@ -328,25 +328,25 @@ namespace EmulatorPatch
         {
             for (int offset = 0; offset < bytes.Length; offset += 32)
             {
-                var line = new System.Text.StringBuilder(StringTables.StringTable.g() + (start + offset).ToString(StringTables.StringTable.H()));
+                var line = new System.Text.StringBuilder(App.Localization.StringTable.Text13() + (start + offset).ToString(App.Localization.StringTable.Text14()));
                 for (int i = offset; i < Math.Min(offset + 32, bytes.Length); i++)
-                    line.Append(StringTables.StringTable.h() + bytes[i].ToString(StringTables.StringTable.I()) + StringTables.StringTable.i());
-                if (!Command(line.ToString()).Contains(StringTables.StringTable.J()))
-                    throw new IOException(StringTables.StringTable.j());
+                    line.Append(App.Localization.StringTable.Text15() + bytes[i].ToString(App.Localization.StringTable.Text16()) + App.Localization.StringTable.Text17());
+                if (!Command(line.ToString()).Contains(App.Localization.StringTable.Text18()))
+                    throw new IOException(App.Localization.StringTable.Text19());
             }
         }
 
         private string Config(PreparedGame prepared, PlayOptions options, int port)
         {
-            var sb = new System.Text.StringBuilder(StringTables.StringTable.K() + (options.HeadlessProbe ? StringTables.StringTable.L() : StringTables.StringTable.k()) + StringTables.StringTable.l());
-            sb.Append(StringTables.StringTable.M() + port + StringTables.StringTable.f());
-            sb.Append(StringTables.StringTable.m() + (options.Probe ? StringTables.StringTable.n() : StringTables.StringTable.N()) + StringTables.StringTable.O() + AsciiPath(prepared.GameDirectory) + StringTables.StringTable.o());
+            var sb = new System.Text.StringBuilder(App.Localization.StringTable.Text20() + (options.HeadlessProbe ? App.Localization.StringTable.Text22() : App.Localization.StringTable.Text21()) + App.Localization.StringTable.Text23());
+            sb.Append(App.Localization.StringTable.Text24() + port + App.Localization.StringTable.Text11());
+            sb.Append(App.Localization.StringTable.Text25() + (options.Probe ? App.Localization.StringTable.Text27() : App.Localization.StringTable.Text26()) + App.Localization.StringTable.Text28() + AsciiPath(prepared.GameDirectory) + App.Localization.StringTable.Text29());
             // An ISO takes precedence over a CD directory. With neither, no CD line is written.
             if (!String.IsNullOrEmpty(prepared.IsoPath))
-                sb.Append(StringTables.StringTable.P() + AsciiPath(prepared.IsoPath) + StringTables.StringTable.p());
+                sb.Append(App.Localization.StringTable.Text30() + AsciiPath(prepared.IsoPath) + App.Localization.StringTable.Text31());
             else if (!String.IsNullOrEmpty(prepared.CdDirectory))
-                sb.Append(StringTables.StringTable.Q() + AsciiPath(prepared.CdDirectory) + StringTables.StringTable.q());
-            sb.Append(StringTables.StringTable.R());
+                sb.Append(App.Localization.StringTable.Text32() + AsciiPath(prepared.CdDirectory) + App.Localization.StringTable.Text33());
+            sb.Append(App.Localization.StringTable.Text34());
             return sb.ToString();
         }
 
@@ -365,7 +365,7 @@ namespace EmulatorPatch
                     prepared.GameDirectory = Path.GetFullPath(options.Game);
                 if (options.Iso != null)
                     prepared.IsoPath = Path.GetFullPath(options.Iso);
-                string gameExe = Path.Combine(prepared.GameDirectory, StringTables.StringTable.r());
+                string gameExe = Path.Combine(prepared.GameDirectory, App.Localization.StringTable.Text35());
                 string before = Sha256(gameExe);
                 PatchGroup matched = null;
                 // No break: if several entries list the same hash, the last one wins.
@@ -373,43 +373,43 @@ namespace EmulatorPatch
                     if (candidate.Hashes.Contains(before))
                         matched = candidate;
                 if (matched == null)
-                    throw new IOException(StringTables.StringTable.S());
+                    throw new IOException(App.Localization.StringTable.Text36());
                 // Saves are repaired even when PrepareOnly returns right after.
                 SaveRepairer.RepairDirectory(prepared.GameDirectory, matched.Name, show);
                 if (options.PrepareOnly)
                 {
-                    show(StringTables.StringTable.s() + matched.Name + StringTables.StringTable.T());
+                    show(App.Localization.StringTable.Text37() + matched.Name + App.Localization.StringTable.Text38());
                     return 0;
                 }
-                string patchLauncher = Path.Combine(options.Root, StringTables.StringTable.t(), StringTables.StringTable.U());
+                string patchLauncher = Path.Combine(options.Root, App.Localization.StringTable.Text39(), App.Localization.StringTable.Text40());
                 if (!File.Exists(patchLauncher))
-                    throw new FileNotFoundException(StringTables.StringTable.u());
+                    throw new FileNotFoundException(App.Localization.StringTable.Text41());
                 // Without a Session option, each run gets a new directory under the temp path.
-                string session = options.Session != null ? Path.GetFullPath(options.Session) : Path.Combine(Path.GetTempPath(), StringTables.StringTable.V(), Guid.NewGuid().ToString(StringTables.StringTable.v()));
+                string session = options.Session != null ? Path.GetFullPath(options.Session) : Path.Combine(Path.GetTempPath(), App.Localization.StringTable.Text42(), Guid.NewGuid().ToString(App.Localization.StringTable.Text43()));
                 Directory.CreateDirectory(session);
-                log = new StreamWriter(Path.Combine(session, StringTables.StringTable.W()), false, new UTF8Encoding(false));
-                Log(StringTables.StringTable.w() + matched.Name + StringTables.StringTable.X() + before, false);
-                Log(StringTables.StringTable.x() + (options.ExplorationNoDayCost ? StringTables.StringTable.y() : StringTables.StringTable.Y()), false);
-                Log(StringTables.StringTable.Z(), true);
+                log = new StreamWriter(Path.Combine(session, App.Localization.StringTable.Text44()), false, new UTF8Encoding(false));
+                Log(App.Localization.StringTable.Text45() + matched.Name + App.Localization.StringTable.Text46() + before, false);
+                Log(App.Localization.StringTable.Text47() + (options.ExplorationNoDayCost ? App.Localization.StringTable.Text49() : App.Localization.StringTable.Text48()), false);
+                Log(App.Localization.StringTable.Text50(), true);
                 // Port 0 lets the OS pick a free loopback port, and that port is written into the
                 // config. The listener stops after one client, so no second connection is
                 // accepted.
                 listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
                 listener.Start();
                 int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-                File.WriteAllText(Path.Combine(session, StringTables.StringTable.z()), Config(prepared, options, port), new UTF8Encoding(false));
-                var requested = new System.Diagnostics.ProcessStartInfo(patchLauncher, StringTables.StringTable.aA() + (options.HeadlessProbe ? StringTables.StringTable.aa() : StringTables.StringTable.b()));
+                File.WriteAllText(Path.Combine(session, App.Localization.StringTable.Text51()), Config(prepared, options, port), new UTF8Encoding(false));
+                var requested = new System.Diagnostics.ProcessStartInfo(patchLauncher, App.Localization.StringTable.Text52() + (options.HeadlessProbe ? App.Localization.StringTable.Text53() : App.Localization.StringTable.Text3()));
                 requested.WorkingDirectory = session;
                 requested.UseShellExecute = false;
                 if (options.Probe)
-                    requested.EnvironmentVariables[StringTables.StringTable.aB()] = StringTables.StringTable.ab();
+                    requested.EnvironmentVariables[App.Localization.StringTable.Text54()] = App.Localization.StringTable.Text55();
                 process = System.Diagnostics.Process.Start(requested);
                 var timer = System.Diagnostics.Stopwatch.StartNew();
                 // Fails early if the emulator exits, otherwise after 30 s.
                 while (!listener.Pending())
                 {
                     if (process.HasExited || timer.ElapsedMilliseconds > 30000)
-                        throw new IOException(StringTables.StringTable.aC());
+                        throw new IOException(App.Localization.StringTable.Text56());
                     System.Threading.Thread.Sleep(100);
                 }
                 client = listener.AcceptTcpClient();
@@ -418,8 +418,8 @@ namespace EmulatorPatch
                 client.ReceiveTimeout = 15000;
                 client.SendTimeout = 15000;
                 reader = new StreamReader(client.GetStream(), Encoding.UTF8);
-                writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = StringTables.StringTable.f() };
-                Command(StringTables.StringTable.ac());
+                writer = new StreamWriter(client.GetStream(), Encoding.ASCII) { NewLine = App.Localization.StringTable.Text11() };
+                Command(App.Localization.StringTable.Text57());
                 var original = File.ReadAllBytes(gameExe);
                 // The entry point's file offset, from the MZ header: header paragraphs (offset 8)
                 // times 16, plus CS (offset 22) times 16, plus IP (offset 20). For example 0x20
@@ -429,98 +429,98 @@ namespace EmulatorPatch
                 // These 16 bytes at the entry point are what the memory report must begin with. A
                 // file shorter than imageBase + 16 makes Array.Copy throw, and Run then returns 1.
                 Array.Copy(original, imageBase, sample, 0, 16);
-                string realReport = Path.Combine(session, StringTables.StringTable.aD());
+                string realReport = Path.Combine(session, App.Localization.StringTable.Text58());
                 bool match = false;
                 timer.Restart();
                 while (!match && timer.ElapsedMilliseconds < 10000)
                 {
                     System.Threading.Thread.Sleep(250);
-                    Command(StringTables.StringTable.ad());
-                    Command(StringTables.StringTable.aE());
+                    Command(App.Localization.StringTable.Text59());
+                    Command(App.Localization.StringTable.Text60());
                     match = File.Exists(realReport) && SequenceAt(File.ReadAllBytes(realReport), 0, sample);
                     if (!match)
                     {
-                        string real = Command(StringTables.StringTable.ae());
-                        match = real.Contains(StringTables.StringTable.aF()) && real.Contains(StringTables.StringTable.af());
+                        string real = Command(App.Localization.StringTable.Text61());
+                        match = real.Contains(App.Localization.StringTable.Text62()) && real.Contains(App.Localization.StringTable.Text63());
                     }
                     if (!match)
-                        Command(StringTables.StringTable.aG());
+                        Command(App.Localization.StringTable.Text64());
                 }
                 // Removed so that a reused Session directory never begins with an old report.
                 if (File.Exists(realReport))
                     File.Delete(realReport);
                 if (!match)
-                    throw new IOException(StringTables.StringTable.ag());
-                Log(StringTables.StringTable.aH(), false);
-                Command(StringTables.StringTable.aG());
+                    throw new IOException(App.Localization.StringTable.Text65());
+                Log(App.Localization.StringTable.Text66(), false);
+                Command(App.Localization.StringTable.Text64());
                 timer.Restart();
                 int loadBase = -1;
-                edited = Path.Combine(session, StringTables.StringTable.ah());
+                edited = Path.Combine(session, App.Localization.StringTable.Text67());
                 // Polls every 2 s for up to 90 s, since the game may take a while to reach the
                 // state being scanned.
                 while (loadBase < 0 && timer.ElapsedMilliseconds < 90000)
                 {
                     System.Threading.Thread.Sleep(2000);
                     if (process.HasExited)
-                        throw new IOException(StringTables.StringTable.aI());
-                    Command(StringTables.StringTable.ad());
-                    string memory = Command(StringTables.StringTable.ae());
-                    if (memory.Contains(StringTables.StringTable.aF()) && memory.Contains(StringTables.StringTable.af()))
+                        throw new IOException(App.Localization.StringTable.Text68());
+                    Command(App.Localization.StringTable.Text59());
+                    string memory = Command(App.Localization.StringTable.Text61());
+                    if (memory.Contains(App.Localization.StringTable.Text62()) && memory.Contains(App.Localization.StringTable.Text63()))
                     {
                         // The old dump is deleted first so a failed dump request cannot leave
                         // stale bytes to be scanned.
                         if (File.Exists(edited))
                             File.Delete(edited);
-                        Command(StringTables.StringTable.ai());
+                        Command(App.Localization.StringTable.Text69());
                         int found = File.Exists(edited) ? FindImage(File.ReadAllBytes(edited), matched) : -1;
                         if (found >= 0)
                             loadBase = found + 0x100000;
                     }
                     if (loadBase < 0)
-                        Command(StringTables.StringTable.aG());
+                        Command(App.Localization.StringTable.Text64());
                 }
                 if (loadBase < 0)
-                    throw new IOException(StringTables.StringTable.aJ());
-                Log(StringTables.StringTable.aj() + loadBase.ToString(StringTables.StringTable.H()), false);
+                    throw new IOException(App.Localization.StringTable.Text70());
+                Log(App.Localization.StringTable.Text71() + loadBase.ToString(App.Localization.StringTable.Text14()), false);
                 // All sites are written before any is checked, so a mismatch found below reflects
                 // the final state of memory, not a partly written one.
                 for (int index = matched.Sites.Count - 1; index >= 0; index--)
                     Dump(loadBase + matched.Sites[index].Offset, matched.Sites[index].ReplaceBytes);
-                Command(StringTables.StringTable.ai());
+                Command(App.Localization.StringTable.Text69());
                 var afterBytes = File.ReadAllBytes(edited);
                 foreach (PatchSite site in matched.Sites)
                     if (!SequenceAt(afterBytes, loadBase - 0x100000 + site.Offset, site.ReplaceBytes))
                     {
                         // A copy of the dump is kept in the session so the failed site can be
                         // inspected.
-                        File.Copy(edited, Path.Combine(session, StringTables.StringTable.aK()), true);
-                        throw new IOException(StringTables.StringTable.ak() + site.Label + StringTables.StringTable.aL() + (loadBase + site.Offset).ToString(StringTables.StringTable.H()) + StringTables.StringTable.al());
+                        File.Copy(edited, Path.Combine(session, App.Localization.StringTable.Text72()), true);
+                        throw new IOException(App.Localization.StringTable.Text73() + site.Label + App.Localization.StringTable.Text74() + (loadBase + site.Offset).ToString(App.Localization.StringTable.Text14()) + App.Localization.StringTable.Text75());
                     }
                 File.Delete(edited);
                 // Patches go only to emulator memory. The executable on disk must still hash the
                 // same as before.
                 if (Sha256(gameExe) != before)
-                    throw new IOException(StringTables.StringTable.aM());
-                Log(StringTables.StringTable.am(), false);
-                Command(StringTables.StringTable.aG());
-                Log(StringTables.StringTable.aN(), true);
+                    throw new IOException(App.Localization.StringTable.Text76());
+                Log(App.Localization.StringTable.Text77(), false);
+                Command(App.Localization.StringTable.Text64());
+                Log(App.Localization.StringTable.Text78(), true);
                 if (options.Probe)
                 {
                     // Clamped to 1–30 seconds: 0 waits 1 s and 45 waits 30 s.
                     System.Threading.Thread.Sleep(Math.Max(1, Math.Min(30, options.ProbeSeconds)) * 1000);
                     if (process.HasExited)
-                        throw new IOException(StringTables.StringTable.an());
-                    Command(StringTables.StringTable.ad());
-                    Log(StringTables.StringTable.aO() + Command(StringTables.StringTable.ao()), false);
-                    Log(StringTables.StringTable.aP() + Command(StringTables.StringTable.ap()), false);
-                    Log(StringTables.StringTable.aQ() + Command(StringTables.StringTable.aq()), false);
-                    Command(StringTables.StringTable.aR());
-                    var location = File.ReadAllBytes(Path.Combine(session, StringTables.StringTable.ar()));
-                    Log(StringTables.StringTable.aS() + location[0].ToString(StringTables.StringTable.I()), false);
+                        throw new IOException(App.Localization.StringTable.Text79());
+                    Command(App.Localization.StringTable.Text59());
+                    Log(App.Localization.StringTable.Text80() + Command(App.Localization.StringTable.Text81()), false);
+                    Log(App.Localization.StringTable.Text82() + Command(App.Localization.StringTable.Text83()), false);
+                    Log(App.Localization.StringTable.Text84() + Command(App.Localization.StringTable.Text85()), false);
+                    Command(App.Localization.StringTable.Text86());
+                    var location = File.ReadAllBytes(Path.Combine(session, App.Localization.StringTable.Text87()));
+                    Log(App.Localization.StringTable.Text88() + location[0].ToString(App.Localization.StringTable.Text16()), false);
                     if (location[0] == 3)
                     {
-                        Command(StringTables.StringTable.@as());
-                        var text = File.ReadAllBytes(Path.Combine(session, StringTables.StringTable.aT()));
+                        Command(App.Localization.StringTable.Text89());
+                        var text = File.ReadAllBytes(Path.Combine(session, App.Localization.StringTable.Text90()));
                         var chars = new System.Text.StringBuilder();
                         // Takes every other byte and turns non-printable values into spaces. A
                         // line break follows every 160 bytes (80 pairs), so lines are 80
@@ -531,7 +531,7 @@ namespace EmulatorPatch
                             if (i % 160 == 158)
                                 chars.AppendLine();
                         }
-                        Log(StringTables.StringTable.at() + chars, false);
+                        Log(App.Localization.StringTable.Text91() + chars, false);
                     }
                     process.Kill();
                     process.WaitForExit();
@@ -539,15 +539,15 @@ namespace EmulatorPatch
                 else
                     process.WaitForExit();
                 if (Sha256(gameExe) != before)
-                    throw new IOException(StringTables.StringTable.aU());
-                Log(StringTables.StringTable.au(), true);
+                    throw new IOException(App.Localization.StringTable.Text92());
+                Log(App.Localization.StringTable.Text93(), true);
                 return 0;
             }
             catch (Exception exception)
             {
                 // Any failure kills a running emulator and returns 1. The finally block still
                 // closes the connection and the log and deletes the dump.
-                Log(StringTables.StringTable.aV() + exception.Message, true);
+                Log(App.Localization.StringTable.Text94() + exception.Message, true);
                 if (process != null && !process.HasExited)
                 {
                     process.Kill();
