@@ -39,6 +39,8 @@ echo "Built $OUT/AL-MARS and $OUT/al-mars-loader.exe ($CHANNEL $VERSION, payload
 [ "${1:-}" = test ] || exit 0
 for project in tests/*/; do $BUILD "$project$(basename "$project").csproj" -o "$OUT/tests/$(basename "$project")"; done
 RUNNER=$(find ~/.nuget/packages/xunit.runner.console -name xunit.console.exe -path '*net472*' | head -n 1)
+# The tests find the installed layout and the stand-in editions here.
+export AL_MARS_LAYOUT="$PWD/$OUT/AL-MARS" AL_MARS_EDITIONS="$PWD/$OUT/editions"
 status=0
 for project in tests/*/; do
   name=$(basename "$project")

@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Imports the user's game into GAME/INSTALLED and the user's saves into its SAVES folder.
 /// </summary>
-static class GameImport
+static partial class GameImport
 {
     internal static PreparedGame Prepare(string root, string input, Action<string> report)
     {
@@ -13,15 +13,5 @@ static class GameImport
     internal static string Target(string directory, string relative)
     {
         throw new NotImplementedException("Issue 4: GameImport.Target.");
-    }
-
-    internal static SaveImportResult ImportSaves(string root, string input, Action<string> report, bool applyPatches)
-    {
-        throw new NotImplementedException("Issue 5: GameImport.ImportSaves.");
-    }
-
-    internal static SaveRepairResult RepairSaves(string root, Action<string> report)
-    {
-        throw new NotImplementedException("Issue 5: GameImport.RepairSaves.");
     }
 }

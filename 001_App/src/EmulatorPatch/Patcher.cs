@@ -7,7 +7,7 @@ namespace EmulatorPatch
     /// Identifies the user's AL.EXE from the memory patch manifest, prepares and runs the browser
     /// session, and replaces files for the launcher's settings, notebooks and saves.
     /// </summary>
-    sealed class Patcher
+    sealed partial class Patcher
     {
         /// <summary>
         /// Moves source onto destination, replacing an existing destination in one step.
@@ -21,11 +21,6 @@ namespace EmulatorPatch
         internal static string GetExecutableId(byte[] executable, PlayOptions options)
         {
             throw new NotImplementedException("Issue 3: Patcher.GetExecutableId.");
-        }
-
-        internal int Run(PlayOptions options, Action<string> report, Func<bool> cancellation)
-        {
-            throw new NotImplementedException("Issue 8: Patcher.Run.");
         }
     }
 }
