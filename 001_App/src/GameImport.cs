@@ -122,38 +122,25 @@ static partial class GameImport
         ZipArchive zip = null;
         try
         {
-            if (Directory.Exists(path))
+            bool folder = Directory.Exists(path), archive = !folder && File.Exists(path) && Regex.IsMatch(path, @"\.zip$", RegexOptions.IgnoreCase);
+            if (folder) { report("Copying the selected game folder..."); files = Walk(path, null); }
+            else if (archive) { report("Reading ZIP archive..."); files = Entries(zip = ZipFile.OpenRead(path)); }
+            else if (File.Exists(path) && Regex.IsMatch(path, @"\.iso$", RegexOptions.IgnoreCase)) image = path;
+            else throw new FileNotFoundException("Select the game ZIP, CD ISO, or an extracted game folder.");
+            if (image == null)
             {
-                report("Copying the selected game folder...");
-                files = Walk(path, null);
                 var exes = files.Where(f => Leaf(f.Name) == "AL.EXE").ToList();
-                if (exes.Count > 1) throw new IOException("Several copies of AL.EXE were found. Select the folder of one edition.");
-                if (exes.Count == 1)
-                {
-                    // A CD tree holds the installation in AL/ and the CD-only media around it.
-                    if (Folder(exes[0].Name).ToUpperInvariant() == "AL/") tree = files;
-                    files = Under(files, Folder(exes[0].Name));
-                }
+                var isos = files.Where(f => Leaf(f.Name).EndsWith(".ISO")).ToList();
+                if (exes.Count > 1) throw new InvalidDataException(archive ? "The ZIP contains several AL.EXE files. Import one edition at a time." : "Several copies of AL.EXE were found. Select the folder of one edition.");
+                if (exes.Count == 0 && isos.Count > 1) throw new InvalidDataException(archive ? "The ZIP contains several ISO images. Import one CD edition at a time." : "The selected folder contains several ISO images.");
+                if (exes.Count + isos.Count == 0) throw new FileNotFoundException(archive ? "The ZIP must contain one AL.EXE game folder or one ISO image." : "AL.EXE was not found in the selected game folder.");
+                string gameFolder = exes.Count == 1 ? Folder(exes[0].Name) : null;
+                // An extracted CD tree holds the installation in AL/ and the CD-only media around it.
+                if (folder && gameFolder != null && gameFolder.ToUpperInvariant() == "AL/") tree = files;
+                if (gameFolder != null) files = Under(files, gameFolder);
+                else if (folder) image = Path.Combine(path, isos[0].Name);
                 else
                 {
-                    var isos = files.Where(f => Leaf(f.Name).EndsWith(".ISO")).ToList();
-                    if (isos.Count > 1) throw new IOException("The selected folder contains several ISO images.");
-                    if (isos.Count == 0) throw new FileNotFoundException("AL.EXE was not found in the selected game folder.");
-                    image = Path.Combine(path, isos[0].Name);
-                }
-            }
-            else if (Regex.IsMatch(path, @"\.zip$", RegexOptions.IgnoreCase) && File.Exists(path))
-            {
-                report("Reading ZIP archive...");
-                files = Entries(zip = ZipFile.OpenRead(path));
-                var exes = files.Where(f => Leaf(f.Name) == "AL.EXE").ToList();
-                if (exes.Count > 1) throw new InvalidDataException("The ZIP contains several AL.EXE files. Import one edition at a time.");
-                if (exes.Count == 1) files = Under(files, Folder(exes[0].Name));
-                else
-                {
-                    var isos = files.Where(f => Leaf(f.Name).EndsWith(".ISO")).ToList();
-                    if (isos.Count > 1) throw new InvalidDataException("The ZIP contains several ISO images. Import one CD edition at a time.");
-                    if (isos.Count == 0) throw new InvalidDataException("The ZIP must contain one AL.EXE game folder or one ISO image.");
                     // The image is kept in GAME for the D: mount, and removed again if the import fails.
                     isos[0].Name = Leaf(isos[0].Name);
                     var plan = new List<Tuple<Source, string, bool>>();
@@ -165,8 +152,6 @@ static partial class GameImport
                     catch (InvalidDataException) { throw new InvalidDataException("Incorrect ISO length in ZIP."); }
                 }
             }
-            else if (Regex.IsMatch(path, @"\.iso$", RegexOptions.IgnoreCase) && File.Exists(path)) image = path;
-            else throw new FileNotFoundException("Select the game ZIP, CD ISO, or an extracted game folder.");
             var work = new List<Tuple<Source, string, bool>>();
             if (image != null)
             {
