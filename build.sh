@@ -27,6 +27,9 @@ cp -r layout/. "$OUT/AL-MARS/"
 for file in emulators.js wdosbox.js wdosbox.wasm wlibzip.js wlibzip.wasm; do cp "$OUT/npm/node_modules/emulators/dist/$file" "$OUT/AL-MARS/BROWSER/$file"; done
 printf '{"Channel":"%s","Version":"%s","ReleaseDate":"%s"}' "$CHANNEL" "$VERSION" "$RELEASE_DATE" > "$OUT/AL-MARS/AL-MARS-VERSION.JSON"
 
+# The stand-in editions of the game (stubs/game/FORMATS.md), for the tests and for trying the launcher.
+python3 stubs/game/make-editions.py "$OUT/editions"
+
 # The installer's payload: every entry under AL-MARS/, in a fixed order and with fixed times.
 rm -f "$OUT/al-mars-payload.zip"
 (cd "$OUT" && find AL-MARS | sort | TZ=UTC xargs touch -h -d 2026-01-01T00:00:00 && find AL-MARS | sort | zip -q -X -D -@ al-mars-payload.zip)
