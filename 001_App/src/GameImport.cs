@@ -109,7 +109,6 @@ static partial class GameImport
         throw new NotImplementedException("Issue 6: the official Sierra 1.01 update.");
     }
 
-
     /// <summary>
     /// Imports a game folder, an extracted CD tree, a ZIP or an ISO image, and returns the edition
     /// installed. The edition is identified and every file checked before anything is written.
