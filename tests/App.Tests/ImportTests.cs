@@ -77,7 +77,7 @@ public class ImportTests
         Assert.Equal("GAME already contains a different INST.DAT. No existing file was overwritten. Use a separate AL-MARS folder for another edition.", Refusal(root, Editions("AL-1.01.ZIP")));
         Assert.Equal("mine", File.ReadAllText(Path.Combine(installed, "INST.DAT")));
         Assert.Equal("A file path leaves GAME.", Assert.Throws<IOException>(() => GameImport.Target(installed, "SAVES/../../AL.EXE")).Message);
-        Process.Start("ln", "-s " + Path.GetTempPath() + " " + Path.Combine(installed, "SAVES")).WaitForExit();
+        Process.Start("ln", "-s " + Path.Combine(root, "ELSEWHERE") + " " + Path.Combine(installed, "SAVES")).WaitForExit();
         Assert.Equal("GAME must not contain a symbolic link or directory junction.", Assert.Throws<IOException>(() => GameImport.Target(installed, "SAVES/A.SAV")).Message);
     }
 
