@@ -104,6 +104,9 @@ static class ReleaseUpdates
     {
         // The OR adds TLS 1.2 while keeping the protocols already enabled.
         ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+        // AL_MARS_DOWNLOADS (a base such as http://127.0.0.1:8080) takes the request, keeping the URL's path.
+        var downloads = Environment.GetEnvironmentVariable("AL_MARS_DOWNLOADS");
+        if (!string.IsNullOrEmpty(downloads)) url = downloads.TrimEnd('/') + new Uri(url).AbsolutePath;
         var request = (HttpWebRequest)WebRequest.Create(url);
         // Redirects are not followed, so a redirect status is neither OK nor followed.
         request.AllowAutoRedirect = false;

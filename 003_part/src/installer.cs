@@ -142,6 +142,9 @@ internal static class ReleaseUpdates
         // ORs TLS 1.2 into the process-wide protocol set, since .NET 4.5 does not enable it by
         // default; existing protocols are kept.
         ServicePointManager.SecurityProtocol |= SecurityProtocolType.Tls12;
+        // AL_MARS_DOWNLOADS (a base such as http://127.0.0.1:8080) takes the request, keeping the URL's path.
+        string downloads = Environment.GetEnvironmentVariable("AL_MARS_DOWNLOADS");
+        if (!string.IsNullOrEmpty(downloads)) url = downloads.TrimEnd('/') + new Uri(url).AbsolutePath;
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
         // Redirects are not followed, so a redirect response surfaces as a non-OK status and is
         // rejected by the callers.
