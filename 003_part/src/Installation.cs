@@ -230,8 +230,10 @@ static class Installation {
         AppDomain reader = AppDomain.CreateDomain("AL-MARS-Package-" + Guid.NewGuid().ToString("N"), null, setup);
         try {
             reader.SetData("VerifiedInstaller", data);
-            using (Stream response = (Stream)reader.CreateInstanceFromAndUnwrap(
-                typeof(ChannelPackageReader).Assembly.Location, typeof(ChannelPackageReader).FullName)) {
+            // ToArray brings the answer across in one call: Mono's Stream.Read does not copy a
+            // buffer back from another AppDomain.
+            using (Stream response = new MemoryStream(((MemoryStream)reader.CreateInstanceFromAndUnwrap(
+                typeof(ChannelPackageReader).Assembly.Location, typeof(ChannelPackageReader).FullName)).ToArray())) {
                 using (BinaryReader binary = new BinaryReader(response)) {
                     // The response may hold at most the 100 MB package limit plus 4096 bytes for
                     // the two strings and the length.
