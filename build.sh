@@ -37,6 +37,10 @@ cp "$OUT/bin/loader/al-mars-loader.exe" "$OUT/al-mars-loader.exe"
 echo "Built $OUT/AL-MARS and $OUT/al-mars-loader.exe ($CHANNEL $VERSION, payload $SHA)"
 
 [ "${1:-}" = test ] || exit 0
+# A stable installer for the channel tests, sharing the js-dos download.
+mkdir -p "$OUT/stable" && ln -sfn ../npm "$OUT/stable/npm"
+CHANNEL=stable VERSION=1.1.10 RELEASE_DATE=2026-10-01 OUT="$OUT/stable" bash build.sh
+export AL_MARS_STABLE_INSTALLER="$PWD/$OUT/stable/al-mars-loader.exe"
 for project in tests/*/; do $BUILD "$project$(basename "$project").csproj" -o "$OUT/tests/$(basename "$project")"; done
 RUNNER=$(find ~/.nuget/packages/xunit.runner.console -name xunit.console.exe -path '*net472*' | head -n 1)
 # The tests find the installed layout and the stand-in editions here.
