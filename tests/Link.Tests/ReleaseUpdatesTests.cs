@@ -9,10 +9,10 @@ public sealed class ReleaseServer : IDisposable
 {
     internal readonly string Installer = Path.Combine(Environment.GetEnvironmentVariable("AL_MARS_LAYOUT"), "..", "al-mars-loader.exe");
     readonly Process server;
+    readonly string folder = Path.Combine(Path.GetTempPath(), "al-mars-release-" + Guid.NewGuid().ToString("N"));
 
     public ReleaseServer()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "al-mars-release-" + Guid.NewGuid().ToString("N"));
         foreach (string channel in new[] { "stable", "beta" })
         {
             Directory.CreateDirectory(Path.Combine(folder, channel));
@@ -25,7 +25,7 @@ public sealed class ReleaseServer : IDisposable
         Environment.SetEnvironmentVariable("AL_MARS_DOWNLOADS", line.Substring(line.LastIndexOf(' ') + 1));
     }
 
-    public void Dispose() { Environment.SetEnvironmentVariable("AL_MARS_DOWNLOADS", null); server.Kill(); server.WaitForExit(); }
+    public void Dispose() { Environment.SetEnvironmentVariable("AL_MARS_DOWNLOADS", null); server.Kill(); server.WaitForExit(); Directory.Delete(folder, true); }
 }
 
 public class ReleaseUpdatesTests : IClassFixture<ReleaseServer>
@@ -38,7 +38,9 @@ public class ReleaseUpdatesTests : IClassFixture<ReleaseServer>
     {
         ReleaseInfo release = ReleaseUpdates.Fetch(), built = ReleaseUpdates.ReadLocal(Environment.GetEnvironmentVariable("AL_MARS_LAYOUT"));
         Assert.Equal(built.Channel + " " + built.Version + " " + built.ReleaseDate, release.Channel + " " + release.Version + " " + release.ReleaseDate);
-        Assert.Equal(File.ReadAllBytes(server.Installer), File.ReadAllBytes(ReleaseUpdates.DownloadBeta(release)));
+        string download = ReleaseUpdates.DownloadBeta(release);
+        Assert.Equal(File.ReadAllBytes(server.Installer), File.ReadAllBytes(download));
+        Directory.Delete(Path.GetDirectoryName(download), true);
         // The stable URL serves a beta installer here, so its manifest is of the wrong channel.
         Assert.Equal("Unexpected AL-MARS update channel.", Assert.Throws<InvalidDataException>(() => ReleaseUpdates.FetchStable()).Message);
     }
