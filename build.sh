@@ -51,6 +51,6 @@ export AL_MARS_LAYOUT="$PWD/$OUT/AL-MARS" AL_MARS_EDITIONS="$PWD/$OUT/editions"
 status=0
 for project in tests/*/; do
   name=$(basename "$project")
-  xvfb-run -a mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow || status=1
+  timeout 1200 xvfb-run -a mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow || status=1
 done
 exit $status

@@ -237,13 +237,13 @@ sealed class CoordinateNotebooks
     static bool Same(string first,string second){return string.Equals(first,second,StringComparison.OrdinalIgnoreCase);}
     string Resolve(string path) {
         if (string.IsNullOrWhiteSpace(path)) throw new ArgumentException("Choose a coordinate TXT file.");
-        string clean=path.Replace('/','\\');
+        string clean=path.Replace(Path.AltDirectorySeparatorChar,Path.DirectorySeparatorChar);
         if (clean.StartsWith("\\\\?\\",StringComparison.Ordinal) || clean.StartsWith("\\\\.\\",StringComparison.Ordinal)) throw new ArgumentException("Invalid coordinate TXT path.");
-        // Only "X:\" and UNC forms count as absolute. Drive-relative "C:x" and rooted "\x" paths
-        // are rejected.
-        bool absolute=Regex.IsMatch(clean,"^[A-Za-z]:\\\\") || clean.StartsWith("\\\\",StringComparison.Ordinal);
+        // Only "X:\", UNC and, where "/" is the separator, "/" forms count as absolute.
+        // Drive-relative "C:x" and rooted "\x" paths are rejected.
+        bool absolute=Regex.IsMatch(clean,"^[A-Za-z]:\\\\") || clean.StartsWith("\\\\",StringComparison.Ordinal) || clean.StartsWith("/",StringComparison.Ordinal);
         if (Path.IsPathRooted(clean) && !absolute) throw new ArgumentException("Use a complete coordinate TXT path.");
-        string[] parts=clean.Split(new[]{'\\'},StringSplitOptions.RemoveEmptyEntries);
+        string[] parts=clean.Split(new[]{Path.DirectorySeparatorChar},StringSplitOptions.RemoveEmptyEntries);
         // A UNC path needs at least a server, a share and a file.
         if (clean.StartsWith("\\\\",StringComparison.Ordinal) && parts.Length<3) throw new ArgumentException("Invalid coordinate TXT path.");
         for (int i=0;i<parts.Length;i++) {
