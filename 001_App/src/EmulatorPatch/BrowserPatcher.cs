@@ -49,7 +49,7 @@ namespace EmulatorPatch
             using (var archive = new ZipArchive(File.OpenRead(bundle), ZipArchiveMode.Read))
             using (Stream entry = archive.GetEntry("AL/AL.EXE").Open())
             using (var copy = new MemoryStream()) { entry.CopyTo(copy); written = copy.ToArray(); }
-            int code = sections.Count == 0 ? 0 : CodeObject(written, out int codeSize);
+            int code = sections.Count == 0 ? 0 : BrowserCode(written, out int codeSize);
             foreach (EmbeddedTable.TableSection section in sections)
                 if (!Same(written, code + section.Start, section.Payload)) throw new InvalidDataException("Browser fix verification failed: " + section.Tag);
             if (Digest(File.ReadAllBytes(target)) != Digest(original)) throw new IOException("The original AL.EXE changed during preparation.");
@@ -142,7 +142,7 @@ namespace EmulatorPatch
         {
             byte[] copy = (byte[])original.Clone();
             if (sections.Count == 0) return copy;
-            int code = CodeObject(copy, out int size);
+            int code = BrowserCode(copy, out int size);
             foreach (EmbeddedTable.TableSection section in sections)
             {
                 if (section.Start < 0 || section.Payload.Length != section.Key.Length || section.Start > size - section.Payload.Length) throw new InvalidDataException("Browser routines exceed the existing code pages.");
@@ -153,23 +153,20 @@ namespace EmulatorPatch
         }
 
         /// <summary>
-        /// The file offset of the LE code object (object 1), whose pages are contiguous, and in size
-        /// the bytes it holds: its virtual size, which its pages in the file must cover. Offsets are
-        /// those of stubs/game/FORMATS.md.
+        /// The file offset of the LE code object, and in size the bytes of it that the file holds
+        /// (CodeObject), with the error that tells what of the LE header is wrong.
         /// </summary>
-        static int CodeObject(byte[] exe, out int size)
+        static int BrowserCode(byte[] exe, out int size)
         {
-            int le = exe.Length >= 0x40 ? BitConverter.ToInt32(exe, 0x3C) : -1;
-            if (le < 0x40 || le > exe.Length - 0x84 || exe[le] != 'L' || exe[le + 1] != 'E') throw new InvalidDataException("The browser copy has no bound LE header.");
-            int pageSize = BitConverter.ToInt32(exe, le + 0x28), lastPage = BitConverter.ToInt32(exe, le + 0x2C), objects = le + BitConverter.ToInt32(exe, le + 0x40), pages = BitConverter.ToInt32(exe, le + 0x14), data = BitConverter.ToInt32(exe, le + 0x80);
-            if (pageSize <= 0 || lastPage <= 0 || lastPage > pageSize || pages <= 0 || BitConverter.ToInt32(exe, le + 0x44) <= 0 || objects < le || objects > exe.Length - 24 || data <= 0 || data > exe.Length) throw new InvalidDataException("Unexpected LE code layout in browser copy.");
-            int virtualSize = BitConverter.ToInt32(exe, objects), first = BitConverter.ToInt32(exe, objects + 0x0C), count = BitConverter.ToInt32(exe, objects + 0x10);
-            if ((BitConverter.ToInt32(exe, objects + 8) & 4) == 0 || virtualSize <= 0 || first < 1 || count < 1 || first > pages - count + 1) throw new InvalidDataException("Unexpected LE code object in browser copy.");
-            // The module's last page may be short.
-            long start = data + (long)(first - 1) * pageSize, bytes = (long)count * pageSize - (first - 1 + count == pages ? pageSize - lastPage : 0);
-            if (virtualSize > bytes || start + bytes > exe.Length) throw new InvalidDataException("Browser code size was not verified.");
-            size = virtualSize;
-            return (int)start;
+            int le = exe.Length >= 0x40 ? BitConverter.ToInt32(exe, 0x3C) : -1, start;
+            if (le < 0x40 || le > exe.Length - 0xC4 || exe[le] != 'L' || exe[le + 1] != 'E') throw new InvalidDataException("The browser copy has no bound LE header.");
+            int objects = le + BitConverter.ToInt32(exe, le + 0x40), pages = BitConverter.ToInt32(exe, le + 0x14);
+            if (BitConverter.ToInt32(exe, le + 0x28) <= 0 || BitConverter.ToInt32(exe, le + 0x44) <= 0 || pages <= 0 || objects < le || objects > exe.Length - 24) throw new InvalidDataException("Unexpected LE code layout in browser copy.");
+            int first = BitConverter.ToInt32(exe, objects + 0x0C), count = BitConverter.ToInt32(exe, objects + 0x10);
+            if ((BitConverter.ToInt32(exe, objects + 8) & 4) == 0 || first < 1 || count < 1 || first > pages - count + 1) throw new InvalidDataException("Unexpected LE code object in browser copy.");
+            // The object's pages in the file must hold all of its virtual size.
+            if (!CodeObject(exe, out start, out size) || size != BitConverter.ToInt32(exe, objects)) throw new InvalidDataException("Browser code size was not verified.");
+            return start;
         }
 
         static bool Same(byte[] data, int offset, byte[] expected)
