@@ -42,6 +42,7 @@ public class BrowserTests
         // page's requests.
         Directory.CreateDirectory(Path.Combine(root, "BROWSER"));
         foreach (string file in Directory.GetFiles(Path.Combine(Environment.GetEnvironmentVariable("AL_MARS_LAYOUT"), "BROWSER"))) File.Copy(file, Path.Combine(root, "BROWSER", Path.GetFileName(file)));
+        Directory.CreateDirectory(saves);
         File.WriteAllBytes(Path.Combine(saves, "GAME1.SAV"), save);
         options.PrepareOnly = false; options.Input = null;
         Task<int> run = Task.Run(() => PlayWindow.RunGame(options, text => { lock (messages) messages.Add(text); }));

@@ -5,6 +5,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 
 namespace EmulatorPatch
 {
@@ -68,8 +69,9 @@ namespace EmulatorPatch
             {
                 report("Opening Alien Legacy in your browser... " + server.Url);
                 // A browser that does not open is no failure: the address above opens the session.
-                try { Process.Start(new ProcessStartInfo(server.Url) { UseShellExecute = true }); }
-                catch (Exception ex) { report(ex.Message); }
+                // Mono's shell execute waits for xdg-open, which may wait for the browser, so the
+                // server runs meanwhile.
+                new Thread(delegate() { try { Process.Start(new ProcessStartInfo(server.Url) { UseShellExecute = true }); } catch (Exception ex) { report(ex.Message); } }) { IsBackground = true }.Start();
                 server.Run(cancellation);
             }
             report("Browser session finished. Saves are kept in GAME\\INSTALLED\\SAVES.");
@@ -87,9 +89,11 @@ namespace EmulatorPatch
             string cd = "";
             using (var archive = new ZipArchive(File.Create(bundle), ZipArchiveMode.Create))
             {
+                archive.CreateEntry("AL/");
                 foreach (string relative in GameFiles(game.GameDirectory, ""))
                 {
                     if (relative.StartsWith("SAVES/", StringComparison.OrdinalIgnoreCase)) continue;
+                    if (relative.EndsWith("/")) { archive.CreateEntry("AL/" + relative); continue; }
                     // Portraits are shuffled among the files at the top of the game folder only.
                     bool top = relative.IndexOf('/') < 0;
                     byte[] data = relative == "AL.EXE" ? exe : File.ReadAllBytes(GameImport.Target(game.GameDirectory, portraits == null || !top ? relative : PortraitShuffle.SourceName(relative, portraits)));
@@ -105,8 +109,10 @@ namespace EmulatorPatch
                 else if (!String.IsNullOrEmpty(game.CdDirectory))
                 {
                     report("Preparing browser CD files: " + Path.GetFileName(Path.GetFullPath(game.CdDirectory).TrimEnd('/', '\\')));
+                    archive.CreateEntry("CD/");
                     foreach (string relative in GameFiles(game.CdDirectory, ""))
-                        using (Stream entry = archive.CreateEntry("CD/" + relative).Open()) using (FileStream source = File.OpenRead(Path.Combine(game.CdDirectory, relative))) source.CopyTo(entry);
+                        if (relative.EndsWith("/")) archive.CreateEntry("CD/" + relative);
+                        else using (Stream entry = archive.CreateEntry("CD/" + relative).Open()) using (FileStream source = File.OpenRead(Path.Combine(game.CdDirectory, relative))) source.CopyTo(entry);
                     cd = "mount d CD -t cdrom -label AL_CD_V110\n";
                 }
                 byte[] config = Encoding.ASCII.GetBytes("[dosbox]\nmachine=svga_s3\nmemsize=32\n[cpu]\ncore=normal\ncputype=486\ncycles=23000\n[dos]\nxms=true\nems=true\numb=true\nkeyboardlayout=us\n[autoexec]\n@echo off\nmount c .\n" + cd + "c:\ncd AL\nAL.EXE\necho AL-MARS-FINISHED\n");
@@ -115,8 +121,9 @@ namespace EmulatorPatch
         }
 
         /// <summary>
-        /// The "/"-separated names of the files under root/relative, refusing links and any file that
-        /// resolves outside root.
+        /// The "/"-separated names of the files and folders (ending in "/") under root/relative, each
+        /// folder before its contents, refusing links and any file that resolves outside root. js-dos
+        /// extracts a file only into a folder that exists or has its own entry.
         /// </summary>
         static IEnumerable<string> GameFiles(string root, string relative)
         {
@@ -124,6 +131,7 @@ namespace EmulatorPatch
             foreach (string directory in Directory.GetDirectories(folder))
             {
                 if ((File.GetAttributes(directory) & FileAttributes.ReparsePoint) != 0) throw new IOException("Browser game files must not use directory links.");
+                yield return relative + Path.GetFileName(directory) + "/";
                 foreach (string file in GameFiles(root, relative + Path.GetFileName(directory) + "/")) yield return file;
             }
             foreach (string file in Directory.GetFiles(folder))
