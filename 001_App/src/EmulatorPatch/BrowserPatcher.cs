@@ -68,10 +68,10 @@ namespace EmulatorPatch
             using (var server = new BrowserServer(runtime, bundle, Path.Combine(game.GameDirectory, "SAVES"), Path.Combine(session, "BROWSER.LOG"), options.Language, capture))
             {
                 report("Opening Alien Legacy in your browser... " + server.Url);
-                // A browser that does not open is no failure: the address above opens the session.
+                // A browser that does not open is no failure: the address opens the session.
                 // Mono's shell execute waits for xdg-open, which may wait for the browser, so the
                 // server runs meanwhile.
-                new Thread(delegate() { try { Process.Start(new ProcessStartInfo(server.Url) { UseShellExecute = true }); } catch (Exception ex) { report(ex.Message); } }) { IsBackground = true }.Start();
+                new Thread(delegate() { try { Process.Start(new ProcessStartInfo(server.Url) { UseShellExecute = true }); } catch (Exception ex) { report(ex.Message + ": " + server.Url); } }) { IsBackground = true }.Start();
                 server.Run(cancellation);
             }
             report("Browser session finished. Saves are kept in GAME\\INSTALLED\\SAVES.");
