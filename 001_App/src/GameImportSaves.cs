@@ -19,7 +19,7 @@ static partial class GameImport
 
     /// <summary>
     /// Reads every .SAV file of a folder or ZIP before writing any. A save that the installed
-    /// edition cannot read is reported and left out; when no save is left, that refusal is thrown.
+    /// edition cannot read is reported and left out; when none is readable, the first refusal is thrown.
     /// Each save gets an 8.3 name; when the name holds another save, NAME~1.SAV, NAME~2.SAV ...
     /// With patches, a save already imported and repaired counts as identical too.
     /// </summary>
@@ -55,16 +55,19 @@ static partial class GameImport
         else throw new ArgumentException("Select a save folder or a ZIP containing .SAV files.");
         if (found.Count == 0) throw new FileNotFoundException("No .SAV files were found in the selected folder or ZIP.");
         string version = Patcher.GetExecutableId(File.ReadAllBytes(exe), new PlayOptions { Root = root });
+        string[] refusals = found.Select(save => save.Value == null || save.Value.Length == 0 ? "Empty or oversized save: " : SaveRepairer.Check(save.Value, version == "CD 1.10"))
+            .Select((problem, i) => problem == null ? null : problem + found[i].Key + (problem.StartsWith("CD") ? ". Use CD 1.10." : "")).ToArray();
+        if (refusals.All(refusal => refusal != null)) throw new InvalidDataException(refusals[0]);
         int cycle = 0;
         if (applyPatches) try { cycle = SaveRepairer.Cycle(game); } catch (Exception ex) { report("Save repair unavailable: " + ex.Message); }
-        string saves = Path.Combine(game, "SAVES"), refused = null;
+        string saves = Path.Combine(game, "SAVES");
         Directory.CreateDirectory(saves);
         var result = new SaveImportResult();
         var imported = new List<string>();
-        foreach (var save in found)
+        for (int i = 0; i < found.Count; i++)
         {
-            string problem = save.Value == null || save.Value.Length == 0 ? "Empty or oversized save: " : SaveRepairer.Check(save.Value, version == "CD 1.10");
-            if (problem != null) { report(refused = problem + save.Key + (problem.StartsWith("CD") ? ". Use CD 1.10." : "")); continue; }
+            var save = found[i];
+            if (refusals[i] != null) { report(refusals[i]); continue; }
             byte[] repaired = (byte[])save.Value.Clone();
             if (cycle > 0) SaveRepairer.Repair(repaired, cycle);
             int n = 0;
@@ -79,7 +82,6 @@ static partial class GameImport
             imported.Add(target);
             report("Save ready: " + Path.GetFileName(target));
         }
-        if (refused != null && result.Imported + result.Duplicates == 0) throw new InvalidDataException(refused);
         if (cycle > 0) { SaveRepairResult repair = SaveRepairer.RepairFiles(game, version, imported, report); result.RepairedCounters = repair.Counters; result.RepairSkipped = repair.Skipped; }
         return result;
     }
