@@ -46,11 +46,12 @@ CHANNEL=stable VERSION=1.1.10 RELEASE_DATE=2026-10-01 OUT="$OUT/stable" bash bui
 export AL_MARS_STABLE_INSTALLER="$PWD/$OUT/stable/al-mars-loader.exe"
 for project in tests/*/; do $BUILD "$project$(basename "$project").csproj" -o "$OUT/tests/$(basename "$project")"; done
 RUNNER=$(find ~/.nuget/packages/xunit.runner.console -name xunit.console.exe -path '*net472*' | head -n 1)
+# Windows Forms under Mono is not thread-safe, so tests run one at a time.
 # The tests find the installed layout and the stand-in editions here.
 export AL_MARS_LAYOUT="$PWD/$OUT/AL-MARS" AL_MARS_EDITIONS="$PWD/$OUT/editions"
 status=0
 for project in tests/*/; do
   name=$(basename "$project")
-  timeout 1200 xvfb-run -a mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow || status=1
+  timeout 1200 xvfb-run -a mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow -parallel none || status=1
 done
 exit $status
