@@ -15,6 +15,8 @@ mkdir -p "$OUT/AL-MARS/DOSBOX" "$OUT/AL-MARS/DOSBOX074" "$OUT/AL-MARS/BROWSER" "
 $BUILD 001_App/PLAY-AL-MARS.csproj -o "$OUT/bin/app"
 $BUILD 002_part/AL-MARS-LINK.csproj -o "$OUT/bin/link"
 $BUILD stubs/dosbox/DOSBOX-X.csproj -o "$OUT/bin/dosbox"
+# The kernel32 stand-in (GetShortPathName) for LD_PRELOAD under Mono; not part of AL-MARS/.
+gcc -shared -fPIC -o "$OUT/kernel32.so" stubs/kernel32/kernel32.c
 
 # The installed layout: file names exactly as the code spells them.
 cp "$OUT/bin/app/PLAY-AL-MARS.exe" "$OUT/AL-MARS/PLAY-AL-MARS.exe"
@@ -44,6 +46,6 @@ export AL_MARS_LAYOUT="$PWD/$OUT/AL-MARS" AL_MARS_EDITIONS="$PWD/$OUT/editions"
 status=0
 for project in tests/*/; do
   name=$(basename "$project")
-  xvfb-run -a mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow || status=1
+  xvfb-run -a env LD_PRELOAD="$PWD/$OUT/kernel32.so" mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow || status=1
 done
 exit $status
