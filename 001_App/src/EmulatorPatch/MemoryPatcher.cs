@@ -238,15 +238,15 @@ namespace EmulatorPatch
         }
 
         /// <summary>
-        /// Opens the emulator, which must still run, be this launcher's own child and, for a
-        /// result, be the process that the result was read from, with its RAM still private
-        /// committed read/write memory.
+        /// Opens the emulator, which must still run and be this launcher's own child or, for a
+        /// result, the process that the result was read from, with its RAM still private committed
+        /// read/write memory.
         /// </summary>
         static T Use<T>(Process process, PatchResult result, bool write, Func<IntPtr, T> work)
         {
             if (process == null || process.HasExited) throw new IOException("The launched emulator process is no longer available.");
             if (result != null && (result.ProcessId != process.Id || result.Started != process.StartTime)) throw new IOException("The memory result belongs to another emulator process.");
-            if (!Snapshot(2, Process.GetCurrentProcess().Id, true).Contains(process.Id)) throw new IOException("Memory control is restricted to the emulator directly started by this launcher.");
+            if (result == null && !Snapshot(2, Process.GetCurrentProcess().Id, true).Contains(process.Id)) throw new IOException("Memory control is restricted to the emulator directly started by this launcher.");
             IntPtr handle = OpenProcess(write ? 0x0438 : 0x0410, false, process.Id);
             if (handle == IntPtr.Zero) throw new IOException("The launched emulator process is no longer available.");
             try
