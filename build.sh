@@ -12,6 +12,9 @@ BUILD="dotnet build -nologo -v q -c Release"
 
 rm -rf "$OUT/AL-MARS" "$OUT/gen"
 mkdir -p "$OUT/AL-MARS/DOSBOX" "$OUT/AL-MARS/DOSBOX074" "$OUT/AL-MARS/BROWSER" "$OUT/AL-MARS/LICENSES" "$OUT/gen" "$OUT/npm"
+# The stand-in for Sierra's 1.01 updater, embedded in PLAY-AL-MARS.exe (by every build of it here).
+python3 stubs/sierra101/make-update.py "$OUT/gen/SIERRA101.EXE"
+export SierraUpdate="$PWD/$OUT/gen/SIERRA101.EXE"
 $BUILD 001_App/PLAY-AL-MARS.csproj -o "$OUT/bin/app"
 $BUILD 002_part/AL-MARS-LINK.csproj -o "$OUT/bin/link"
 $BUILD stubs/dosbox/DOSBOX-X.csproj -o "$OUT/bin/dosbox"
