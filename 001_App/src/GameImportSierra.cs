@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using EmulatorPatch;
 
@@ -39,8 +38,8 @@ static partial class GameImport
             if (stream == null) throw new FileNotFoundException("The embedded official Sierra 1.01 update is missing.");
             updater = new BinaryReader(stream).ReadBytes((int)stream.Length);
         }
-        if (Sha256(updater) != SierraUpdateSha256) throw new InvalidDataException("The embedded official Sierra update failed verification.");
-        string before = File.Exists(installed) ? Sha256(File.ReadAllBytes(installed)) : null;
+        if (Hash(Bytes("UPDATE.EXE", updater)) != SierraUpdateSha256) throw new InvalidDataException("The embedded official Sierra update failed verification.");
+        string before = File.Exists(installed) ? Hash(FromFile("AL.EXE", installed)) : null;
         report("Applying Sierra's official update: 1.00 -> 1.01...");
         report("Original 1.00 executable will be kept in GAME/INSTALLED/UPDATES/SIERRA101.");
         try
@@ -67,7 +66,7 @@ static partial class GameImport
         finally { try { Directory.Delete(work, true); } catch (IOException) { } catch (UnauthorizedAccessException) { } }
         if (result == null) throw new IOException("The official Sierra update failed. The original executable was preserved.");
         if (SierraId(result) != "1.01") throw new InvalidDataException("The official update did not produce the expected 1.01 executable. The original was preserved.");
-        if ((File.Exists(installed) ? Sha256(File.ReadAllBytes(installed)) : null) != before) throw new IOException("AL.EXE changed during the official update; no update was installed.");
+        if ((File.Exists(installed) ? Hash(FromFile("AL.EXE", installed)) : null) != before) throw new IOException("AL.EXE changed during the official update; no update was installed.");
         report("Official Sierra 1.01 update verified.");
         return result;
     }
@@ -75,10 +74,5 @@ static partial class GameImport
     static string SierraId(byte[] executable)
     {
         try { return Patcher.GetExecutableId(executable, new PlayOptions()); } catch (InvalidDataException) { return null; }
-    }
-
-    static string Sha256(byte[] bytes)
-    {
-        using (SHA256 sha = SHA256.Create()) return BitConverter.ToString(sha.ComputeHash(bytes)).Replace("-", "").ToLowerInvariant();
     }
 }
