@@ -12,9 +12,14 @@ BUILD="dotnet build -nologo -v q -c Release"
 
 rm -rf "$OUT/AL-MARS" "$OUT/gen"
 mkdir -p "$OUT/AL-MARS/DOSBOX" "$OUT/AL-MARS/DOSBOX074" "$OUT/AL-MARS/BROWSER" "$OUT/AL-MARS/LICENSES" "$OUT/gen" "$OUT/npm"
+# The stand-in for Sierra's 1.01 updater, embedded in PLAY-AL-MARS.exe (by every build of it here).
+python3 stubs/sierra101/make-update.py "$OUT/gen/SIERRA101.EXE"
+export SierraUpdate="$PWD/$OUT/gen/SIERRA101.EXE"
 $BUILD 001_App/PLAY-AL-MARS.csproj -o "$OUT/bin/app"
 $BUILD 002_part/AL-MARS-LINK.csproj -o "$OUT/bin/link"
 $BUILD stubs/dosbox/DOSBOX-X.csproj -o "$OUT/bin/dosbox"
+# The kernel32 stand-in (GetShortPathName) for LD_PRELOAD under Mono; not part of AL-MARS/.
+gcc -shared -fPIC -o "$OUT/kernel32.so" stubs/kernel32/kernel32.c
 
 # The installed layout: file names exactly as the code spells them.
 cp "$OUT/bin/app/PLAY-AL-MARS.exe" "$OUT/AL-MARS/PLAY-AL-MARS.exe"
@@ -46,11 +51,12 @@ CHANNEL=stable VERSION=1.1.10 RELEASE_DATE=2026-10-01 OUT="$OUT/stable" bash bui
 export AL_MARS_STABLE_INSTALLER="$PWD/$OUT/stable/al-mars-loader.exe"
 for project in tests/*/; do $BUILD "$project$(basename "$project").csproj" -o "$OUT/tests/$(basename "$project")"; done
 RUNNER=$(find ~/.nuget/packages/xunit.runner.console -name xunit.console.exe -path '*net472*' | head -n 1)
+# Windows Forms under Mono is not thread-safe, so tests run one at a time.
 # The tests find the installed layout and the stand-in editions here.
 export AL_MARS_LAYOUT="$PWD/$OUT/AL-MARS" AL_MARS_EDITIONS="$PWD/$OUT/editions"
 status=0
 for project in tests/*/; do
   name=$(basename "$project")
-  timeout 1200 xvfb-run -a mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow || status=1
+  timeout 1200 xvfb-run -a env LD_PRELOAD="$PWD/$OUT/kernel32.so" mono "$RUNNER" "$OUT/tests/$name/$name.dll" -noshadow -parallel none || status=1
 done
 exit $status

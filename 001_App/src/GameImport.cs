@@ -55,6 +55,7 @@ static partial class GameImport
                 string temp = exePath + "." + Guid.NewGuid().ToString("N") + ".TMP";
                 File.WriteAllBytes(temp, updated);
                 Patcher.MoveFileReplacing(temp, exePath);
+                report("Sierra 1.01 installed. Original 1.00 backed up in GAME/INSTALLED/UPDATES.");
                 version = Identify(updated);
             }
         }
@@ -97,16 +98,6 @@ static partial class GameImport
             if (Link(path)) throw new IOException("GAME must not contain a symbolic link or directory junction.");
         }
         return path;
-    }
-
-    /// <summary>
-    /// Issue 6 fills this: runs Sierra's official 1.01 update on a copy of the recognized 1.00
-    /// executable and returns the updated executable. It writes nothing in GAME; Prepare installs
-    /// the result and keeps the original in GAME/INSTALLED/UPDATES/SIERRA101.
-    /// </summary>
-    static byte[] UpdateSierra101(string root, byte[] executable, Action<string> report)
-    {
-        throw new NotImplementedException("Issue 6: the official Sierra 1.01 update.");
     }
 
     /// <summary>
@@ -178,6 +169,7 @@ static partial class GameImport
             Plan(work, files, installed);
             report("Importing game files (" + work.Count + ")...");
             Write(work);
+            if (files.Any(f => f.Name == "UPDATES/SIERRA101/AL.EXE")) report("Sierra 1.01 installed. Original 1.00 backed up in GAME/INSTALLED/UPDATES.");
             if (prepared.CdDirectory != null) report("Extracted CD media ready for a virtual CD-ROM mount.");
             return version;
         }
