@@ -432,12 +432,12 @@ static partial class GameImport
         foreach (string file in Directory.GetFiles(game).Where(f => f.EndsWith(".SAV", StringComparison.OrdinalIgnoreCase)))
         {
             if (Link(file)) throw new IOException("GAME must not contain a symbolic link or directory junction.");
-            string name = Path.GetFileNameWithoutExtension(file).ToUpperInvariant(), target = null;
+            string name = Path.GetFileName(file), target = null;
             Directory.CreateDirectory(Target(installed, "SAVES"));
             for (int n = 0; target == null; n++)
             {
                 if (n > 99) throw new IOException("No free name for the migrated browser save.");
-                string candidate = Target(installed, "SAVES/" + (n == 0 ? name : name.Substring(0, Math.Min(name.Length, 6)) + n.ToString("D2")) + ".SAV");
+                string candidate = Target(installed, "SAVES/" + ShortName(name, n));
                 if (!File.Exists(candidate)) { File.Move(file, candidate); target = candidate; }
                 else if (Same(candidate, FromFile(name, file))) { File.Delete(file); target = candidate; }
             }

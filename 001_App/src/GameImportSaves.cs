@@ -20,7 +20,7 @@ static partial class GameImport
     /// <summary>
     /// Reads every .SAV file of a folder or ZIP before writing any. A save that the installed
     /// edition cannot read is reported and left out; when none is readable, the first refusal is thrown.
-    /// Each save gets an 8.3 name; when the name holds another save, NAME~1.SAV, NAME~2.SAV ...
+    /// Each save gets an 8.3 name; when the name holds another save, NAME01.SAV, NAME02.SAV ...
     /// With patches, a save already imported and repaired counts as identical too.
     /// </summary>
     internal static SaveImportResult ImportSaves(string root, string input, Action<string> report, bool applyPatches)
@@ -98,13 +98,13 @@ static partial class GameImport
     }
 
     /// <summary>
-    /// NAME.SAV from the name's letters, digits and DOS punctuation, upper case, at most 8
-    /// characters with the ~N of attempt N.
+    /// NAME.SAV from the name's letters, digits, '_' and '-', upper case, at most 8 characters with
+    /// the two (or more) digits of attempt N, so that BrowserServer serves it too.
     /// </summary>
     static string ShortName(string name, int attempt)
     {
-        string stem = new string(Path.GetFileNameWithoutExtension(name).ToUpperInvariant().Where(c => c >= 'A' && c <= 'Z' || c >= '0' && c <= '9' || "_-!#$%&'()@^`{}~".IndexOf(c) >= 0).ToArray());
-        string suffix = attempt == 0 ? "" : "~" + attempt;
+        string stem = new string(Path.GetFileNameWithoutExtension(name).ToUpperInvariant().Where(c => c >= 'A' && c <= 'Z' || c >= '0' && c <= '9' || c == '_' || c == '-').ToArray());
+        string suffix = attempt == 0 ? "" : attempt.ToString("D2");
         if (stem.Length == 0) stem = "SAVE";
         return stem.Substring(0, Math.Min(stem.Length, 8 - suffix.Length)) + suffix + ".SAV";
     }
