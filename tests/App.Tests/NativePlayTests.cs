@@ -66,7 +66,7 @@ public class NativePlayTests
         BitConverter.GetBytes(2).CopyTo(raw, 0);
         Encoding.ASCII.GetBytes("Alien ruins detected near G-5.").CopyTo(raw, 4);
         Assert.True(notes.Observe(raw));
-        const string expected = "G-5  |  Objet d'exploration [CLUE #0]\r\nB-11  |  Objet d'exploration [CLUE #1]\r\nK-7  |  Conseiller non identifié [QUEU #1]";
+        const string expected = "G-5  |  Objet d'exploration [CLUE #0]\r\nB-11  |  Objet d'exploration [CLUE #1]\r\nK-7  |  Navigateur [QUEU #1]";
         Assert.Equal(expected, notes.Display);
         Assert.Equal(expected + "\r\n", File.ReadAllText(history));
         Assert.Equal("Invalid coordinate ring.", Assert.Throws<InvalidDataException>(() => notes.Observe(new byte[100])).Message);

@@ -69,8 +69,6 @@ namespace EmulatorPatch
             {
                 report("Opening Alien Legacy in your browser... " + server.Url);
                 // A browser that does not open is no failure: the address opens the session.
-                // Mono's shell execute waits for xdg-open, which may wait for the browser, so the
-                // server runs meanwhile.
                 new Thread(delegate() { try { Process.Start(new ProcessStartInfo(server.Url) { UseShellExecute = true }); } catch (Exception ex) { report(ex.Message + ": " + server.Url); } }) { IsBackground = true }.Start();
                 server.Run(cancellation);
             }
