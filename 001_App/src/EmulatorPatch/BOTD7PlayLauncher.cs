@@ -214,7 +214,7 @@ namespace EmulatorPatch
         /// An offset out of range gives false instead of throwing, so callers can probe near the
         /// ends of the data.
         /// </summary>
-        private static bool SequenceAt(byte[] data, int offset, byte[] needle)
+        internal static bool SequenceAt(byte[] data, int offset, byte[] needle)
         {
             if (offset < 0 || offset > data.Length - needle.Length)
                 return false;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Compression;
-using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 
@@ -52,7 +51,7 @@ namespace EmulatorPatch
             using (var copy = new MemoryStream()) { entry.CopyTo(copy); written = copy.ToArray(); }
             int code = sections.Count == 0 ? 0 : BrowserCode(written, out int codeSize);
             foreach (EmbeddedTable.TableSection section in sections)
-                if (!Same(written, code + section.Start, section.Payload)) throw new InvalidDataException("Browser fix verification failed: " + section.Tag);
+                if (!GamePatcher.SequenceAt(written, code + section.Start, section.Payload)) throw new InvalidDataException("Browser fix verification failed: " + section.Tag);
             if (Digest(File.ReadAllBytes(target)) != Digest(original)) throw new IOException("The original AL.EXE changed during preparation.");
             report(options.ApplyPatches ? "Browser game prepared. All fixes verified." : "Browser game prepared without AL-MARS fixes. Original executable and LE header preserved.");
             if (options.PrepareOnly) { report("Browser game ready. Bundle: " + bundle); return 0; }
@@ -151,7 +150,7 @@ namespace EmulatorPatch
             foreach (EmbeddedTable.TableSection section in sections)
             {
                 if (section.Start < 0 || section.Payload.Length != section.Key.Length || section.Start > size - section.Payload.Length) throw new InvalidDataException("Browser routines exceed the existing code pages.");
-                if (!Same(copy, code + section.Start, section.Key)) throw new InvalidDataException("Browser fix verification failed: " + section.Tag);
+                if (!GamePatcher.SequenceAt(copy, code + section.Start, section.Key)) throw new InvalidDataException("Browser fix verification failed: " + section.Tag);
                 Array.Copy(section.Payload, 0, copy, code + section.Start, section.Payload.Length);
             }
             return copy;
@@ -173,14 +172,5 @@ namespace EmulatorPatch
             if (!CodeObject(exe, out start, out size) || size != BitConverter.ToInt32(exe, objects)) throw new InvalidDataException("Browser code size was not verified.");
             return start;
         }
-
-        static bool Same(byte[] data, int offset, byte[] expected)
-        {
-            if (offset < 0 || offset > data.Length - expected.Length) return false;
-            for (int i = 0; i < expected.Length; i++) if (data[offset + i] != expected[i]) return false;
-            return true;
-        }
-
-        static string Digest(byte[] bytes) { using (var sha = SHA256.Create()) return BitConverter.ToString(sha.ComputeHash(bytes)); }
     }
 }

@@ -79,7 +79,7 @@ namespace EmulatorPatch
         internal static void RewriteSegments(Process process, PatchResult probe)
         {
             if (probe.Written) { Apply(process, probe, delegate { }); return; }
-            Use(process, probe, false, handle => { for (int i = 0; i < probe.Sections.Count; i++) if (!Same(Read(handle, probe, probe.Segments[i], probe.Sections[i].Key.Length), 0, probe.Sections[i].Key)) throw new IOException("The original game image or its unique location changed during read-only verification."); return 0; });
+            Use(process, probe, false, handle => { for (int i = 0; i < probe.Sections.Count; i++) if (!GamePatcher.SequenceAt(Read(handle, probe, probe.Segments[i], probe.Sections[i].Key.Length), 0, probe.Sections[i].Key)) throw new IOException("The original game image or its unique location changed during read-only verification."); return 0; });
         }
 
         internal static byte[] ReadCoordinateNotes(Process process, PatchResult probe) { return ReadRing(process, probe, 0, TextRing); }
@@ -171,19 +171,19 @@ namespace EmulatorPatch
                 try
                 {
                     Suspend(process.Id, suspended);
-                    if (!Same(Read(handle, result, result.AddressBase + Bios, 16), 0, before) || Read(handle, result, result.AddressBase + VideoMode, 1)[0] != mode[0]) throw new IOException("The emulator BIOS identity or game graphics mode changed before patching.");
+                    if (!GamePatcher.SequenceAt(Read(handle, result, result.AddressBase + Bios, 16), 0, before) || Read(handle, result, result.AddressBase + VideoMode, 1)[0] != mode[0]) throw new IOException("The emulator BIOS identity or game graphics mode changed before patching.");
                     var check = new PatchResult { Image = result.Image };
                     if (!Find(handle, check, false) || check.AddressBase != result.AddressBase || check.SegmentBaseOffset != result.SegmentBaseOffset) throw new IOException("The complete game image or its unique location changed before patching. No memory was changed.");
                     for (int i = 0; i < result.Sections.Count; i++)
                     {
                         EmbeddedTable.TableSection section = result.Sections[i]; long at = result.Segments[i];
                         byte[] now = Read(handle, result, at, section.Key.Length); IntPtr done;
-                        if (Same(now, 0, section.Payload)) continue;
-                        if (!Same(now, 0, section.Key)) throw new IOException("Game memory changed before patching: " + section.Tag);
+                        if (GamePatcher.SequenceAt(now, 0, section.Payload)) continue;
+                        if (!GamePatcher.SequenceAt(now, 0, section.Key)) throw new IOException("Game memory changed before patching: " + section.Tag);
                         if (!WriteProcessMemory(handle, (IntPtr)at, section.Payload, (IntPtr)section.Payload.Length, out done) || done.ToInt64() != section.Payload.Length) throw new Win32Exception(Marshal.GetLastWin32Error());
                         byte[] back = new byte[section.Payload.Length];
                         if (!ReadProcessMemory(handle, (IntPtr)at, back, (IntPtr)back.Length, out done) || done.ToInt64() != back.Length) throw new IOException("Memory readback failed: " + section.Tag);
-                        if (!Same(back, 0, section.Payload)) throw new IOException("Memory readback changed: " + section.Tag);
+                        if (!GamePatcher.SequenceAt(back, 0, section.Payload)) throw new IOException("Memory readback changed: " + section.Tag);
                         log("RAM fix written: " + section.Tag + " at guest address " + (at - result.AddressBase).ToString("X"));
                     }
                 }
@@ -277,13 +277,6 @@ namespace EmulatorPatch
             return true;
         }
 
-        static bool Holds(byte[] data, int at, EmbeddedTable.TableSection section, bool original) { return Same(data, at, section.Key) || (!original && Same(data, at, section.Payload)); }
-
-        static bool Same(byte[] data, int at, byte[] value)
-        {
-            if (value == null || at < 0 || at + value.Length > data.Length) return false;
-            for (int i = 0; i < value.Length; i++) if (data[at + i] != value[i]) return false;
-            return true;
-        }
+        static bool Holds(byte[] data, int at, EmbeddedTable.TableSection section, bool original) { return GamePatcher.SequenceAt(data, at, section.Key) || (!original && GamePatcher.SequenceAt(data, at, section.Payload)); }
     }
 }

@@ -31,9 +31,7 @@ namespace EmulatorPatch
         /// </summary>
         internal static string GetExecutableId(byte[] executable, PlayOptions options)
         {
-            string hash;
-            using (SHA256 sha = SHA256.Create())
-                hash = BitConverter.ToString(sha.ComputeHash(executable)).Replace("-", "").ToLowerInvariant();
+            string hash = Digest(executable);
             EmbeddedTable.TableEntry found = null;
             foreach (EmbeddedTable.TableEntry entry in EmbeddedTable.GetEntries())
                 if (entry.Hashes.Contains(hash))
@@ -42,6 +40,15 @@ namespace EmulatorPatch
                 throw new InvalidDataException("The original AL.EXE is not a recognized English 1.01 or CD 1.10 executable.");
             CheckSignature(executable, found, options);
             return found.Name;
+        }
+
+        /// <summary>
+        /// The SHA-256 of bytes in lowercase hex, the form of the manifest's Hashes.
+        /// </summary>
+        static string Digest(byte[] bytes)
+        {
+            using (SHA256 sha = SHA256.Create())
+                return BitConverter.ToString(sha.ComputeHash(bytes)).Replace("-", "").ToLowerInvariant();
         }
 
         /// <summary>
@@ -65,9 +72,8 @@ namespace EmulatorPatch
             {
                 if (section.Start > size - section.Key.Length)
                     throw new InvalidDataException("The original executable has an incomplete memory signature.");
-                for (int i = 0; i < section.Key.Length; i++)
-                    if (executable[start + section.Start + i] != section.Key[i])
-                        throw new InvalidDataException("The original executable does not match its memory signature: " + section.Tag);
+                if (!GamePatcher.SequenceAt(executable, start + section.Start, section.Key))
+                    throw new InvalidDataException("The original executable does not match its memory signature: " + section.Tag);
             }
         }
 
