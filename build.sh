@@ -39,7 +39,7 @@ python3 stubs/game/make-editions.py "$OUT/editions"
 rm -f "$OUT/al-mars-payload.zip"
 (cd "$OUT" && find AL-MARS | sort | TZ=UTC xargs touch -h -d 2026-01-01T00:00:00 && find AL-MARS | sort | zip -q -X -D -@ al-mars-payload.zip)
 SHA=$(sha256sum "$OUT/al-mars-payload.zip" | cut -d' ' -f1)
-sed -e "/^\/\/ VERSION-BEGIN/,/^\/\/ VERSION-END/{s/PayloadSha256 = \"[^\"]*\"/PayloadSha256 = \"$SHA\"/;s/Version = \"[^\"]*\"/Version = \"$VERSION\"/;s/ReleaseDate = \"[^\"]*\"/ReleaseDate = \"$RELEASE_DATE\"/}" 003_part/src/installer.cs > "$OUT/gen/installer.cs"
+sed -e "/^\/\/ VERSION-BEGIN/,/^\/\/ VERSION-END/{s/PayloadSha256 = \"[^\"]*\"/PayloadSha256 = \"$SHA\"/;s/Channel = \"[^\"]*\"/Channel = \"$CHANNEL\"/;s/Version = \"[^\"]*\"/Version = \"$VERSION\"/;s/ReleaseDate = \"[^\"]*\"/ReleaseDate = \"$RELEASE_DATE\"/}" 003_part/src/installer.cs > "$OUT/gen/installer.cs"
 $BUILD 003_part/al-mars-loader.csproj -o "$OUT/bin/loader" -p:InstallerSource="$PWD/$OUT/gen/installer.cs" -p:Payload="$PWD/$OUT/al-mars-payload.zip"
 cp "$OUT/bin/loader/al-mars-loader.exe" "$OUT/al-mars-loader.exe"
 echo "Built $OUT/AL-MARS and $OUT/al-mars-loader.exe ($CHANNEL $VERSION, payload $SHA)"

@@ -241,14 +241,14 @@ internal static class LauncherText
     /// Builds the list of keys Translate may match inside a longer string. Keys of eight characters
     /// or fewer, such as "Game", "PLAY", "Issue" or "Jeu", are left out, so they are replaced only
     /// when they are a control's whole text. Without this rule, "Game" inside "Game found..." or
-    /// inside a file name would be rewritten piece by piece. "ERROR: " has seven characters and is
-    /// the one short key allowed back in, because it is used as a prefix, as in "ERROR: " +
-    /// message.
+    /// inside a file name would be rewritten piece by piece. Short keys that end in a space, such as
+    /// "ERROR: ", "File: ", "English " and " saves; ", are allowed back in, because they are pieces
+    /// of longer messages, as in "ERROR: " + message.
     /// </summary>
     private static List<string> SortedKeys()
     {
         var keys = new List<string>();
-        foreach (string key in French.Keys) if (key.Length > 8 || key == "ERROR: ") keys.Add(key);
+        foreach (string key in French.Keys) if (key.Length > 8 || key.EndsWith(" ")) keys.Add(key);
         // Longest keys come first, so the scan in Translate always takes the longest key that
         // matches at a position. For example, " Mass Driver counters repaired in " must win over
         // the shorter " Mass Driver counters repaired", or the trailing "in " would stay in
@@ -273,8 +273,8 @@ internal static class LauncherText
         // unset string without a check.
         if (language != "fr" || string.IsNullOrEmpty(text)) return text;
         // The exact lookup runs before the substring pass. This is the only way keys of eight
-        // characters or fewer (other than "ERROR: ") are ever translated, and it also avoids the
-        // scan for every fixed label.
+        // characters or fewer (other than those ending in a space) are ever translated, and it
+        // also avoids the scan for every fixed label.
         string exact; if (French.TryGetValue(text, out exact)) return exact;
         // After a replacement, i moves past the whole English key. The French text just added is
         // never scanned again, so one call cannot translate a translation, and a French value that

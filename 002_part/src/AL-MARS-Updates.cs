@@ -190,7 +190,7 @@ static class ReleaseUpdates
 
     static string Download(ReleaseInfo release)
     {
-        return Download(release, InstallerUrl);
+        return Download(release, ChannelOf(release) == "stable" ? StableInstallerUrl : InstallerUrl);
     }
 
     static string Download(ReleaseInfo release, string installerUrl)

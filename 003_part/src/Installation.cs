@@ -248,7 +248,7 @@ static class Installation {
                 }
             }
         } finally { AppDomain.Unload(reader); }
-        // The package name returned by the reader is passed as the expected hash for Update.
+        // The reader's first string is the installer's BuildInfo.PayloadSha256, passed as the expected hash for Update.
         string file = (string)answer[1]; if ((string)answer[2] != release.Version) throw new InvalidDataException("Channel installer version mismatch.");
         using (MemoryStream stream = new MemoryStream((byte[])answer[0], false)) {
             using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Read, true)) {

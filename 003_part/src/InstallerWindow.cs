@@ -35,7 +35,7 @@ internal sealed class InstallerWindow : Form
         FormBorderStyle = FormBorderStyle.FixedDialog; MaximizeBox = false; StartPosition = FormStartPosition.CenterScreen;
         AutoScaleMode = AutoScaleMode.Dpi; BackColor = Color.FromArgb(25, 27, 30); ForeColor = Color.FromArgb(225, 228, 232);
         Font = new Font("Segoe UI", 10F);
-        var title = new Label { Text = "AL-MARS · 1.1.12", Font = new Font("Segoe UI", 26F, FontStyle.Bold), Location = new Point(28, 20), Size = new Size(490, 52) };
+        var title = new Label { Text = "AL-MARS · " + BuildInfo.Version, Font = new Font("Segoe UI", 26F, FontStyle.Bold), Location = new Point(28, 20), Size = new Size(490, 52) };
         description.SetBounds(30, 82, 620, 48);
         note.SetBounds(30, 143, 620, 82); note.ForeColor = Color.Silver;
         french.SetBounds(546, 27, 46, 32); englishButton.SetBounds(602, 27, 46, 32);
@@ -192,7 +192,7 @@ internal sealed class InstallerWindow : Form
     {
         // Only the status text is stored in both languages; every other label is rebuilt here on
         // each language change.
-        description.Text = T("Version du ", "Released ") + "2026-12-02" + "\n" +
+        description.Text = T("Version du ", "Released ") + BuildInfo.ReleaseDate + "\n" +
             T("Installe ou mets à jour le lanceur, puis joue depuis zalvodex.example.", "Install or update the launcher, then play from zalvodex.example.");
         note.Text = T("Ton jeu, tes sauvegardes et tes réglages sont conservés.\nFerme PLAY-AL-MARS.exe et le jeu avant une mise à jour.\nL’ancien lanceur est sauvegardé dans UPDATE-BACKUPS. Le jeu n’est pas inclus.",
             "Your game, saves and settings are preserved.\nClose PLAY-AL-MARS.exe and the game before updating.\nThe previous loader is backed up in UPDATE-BACKUPS. No game is included.");
@@ -255,15 +255,15 @@ internal sealed class InstallerWindow : Form
                 if (Directory.Exists(target))
                 {
                     var localRelease = ReleaseUpdates.ReadLocal(target);
-                    // The bundled release is described as beta 1.1.12, so an installation on a
-                    // different channel is compared against it to decide whether this is a return
-                    // to stable.
-                    var packagedRelease = new ReleaseInfo { Channel = "beta", Version = "1.1.12" };
+                    // The bundled release is described by its build's channel and version, so an
+                    // installation on a different channel is compared against it to decide whether
+                    // this is a return to stable.
+                    var packagedRelease = new ReleaseInfo { Channel = BuildInfo.Channel, Version = BuildInfo.Version };
                     if (ReleaseUpdates.IsStableReturn(localRelease, packagedRelease))
                     {
                         // Declining returns through finally, which restores the buttons; nothing
                         // has been written yet.
-                        if (MessageBox.Show(this, T("Revenir à la version stable 1.1.12 ? Le jeu, les sauvegardes et les réglages seront conservés. Les prochaines mises à jour suivront le canal stable.", "Return to stable version 1.1.12? Your game, saves and settings will be preserved. Future updates will follow the stable channel."), "AL-MARS", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
+                        if (MessageBox.Show(this, T("Revenir à la version stable " + BuildInfo.Version + " ? Le jeu, les sauvegardes et les réglages seront conservés. Les prochaines mises à jour suivront le canal stable.", "Return to stable version " + BuildInfo.Version + "? Your game, saves and settings will be preserved. Future updates will follow the stable channel."), "AL-MARS", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
                         stableReturn = true;
                     }
                 }
@@ -283,7 +283,7 @@ internal sealed class InstallerWindow : Form
             }
             Installation.RegisterProtocol(installed, @"Software\Classes\al-mars");
             LaunchCommands.LaunchPlay(installed, english ? "en" : "fr");
-            SetStatus("AL-MARS 1.1.12 est prêt. Jeu, sauvegardes et réglages conservés.", "AL-MARS 1.1.12 is ready. Game, saves and settings preserved.");
+            SetStatus("AL-MARS " + BuildInfo.Version + " est prêt. Jeu, sauvegardes et réglages conservés.", "AL-MARS " + BuildInfo.Version + " is ready. Game, saves and settings preserved.");
             install.Text = T("Ouvrir PLAY-AL-MARS.exe", "Open PLAY-AL-MARS.exe");
             // Cleared before Close for the same reason as in the channel switch; otherwise
             // FormClosing cancels the close.

@@ -198,7 +198,7 @@ internal static class ReleaseUpdates
     internal static string DownloadBeta(ReleaseInfo release) { return Download(release, BetaInstallerUrl); }
     internal static string DownloadStable(ReleaseInfo release) { return Download(release, StableInstallerUrl); }
 
-    private static string Download(ReleaseInfo release) { return Download(release, InstallerUrl); }
+    private static string Download(ReleaseInfo release) { return Download(release, ChannelOf(release) == "stable" ? StableInstallerUrl : InstallerUrl); }
     private static string Download(ReleaseInfo release, string installerUrl)
     {
         string folder = Path.Combine(Path.GetTempPath(), "AL-MARS-UPDATE-" + Guid.NewGuid().ToString("N"));
@@ -299,6 +299,7 @@ internal static class BuildInfo
 {
 // VERSION-BEGIN
     internal const string PayloadSha256 = "cc92d5f7088a4ac241ca1356407329da7ff09bd17b07bae1d9997b7cda3cea73";
+    internal const string Channel = "beta";
     internal const string Version = "1.1.12";
     internal const string ReleaseDate = "2026-12-02";
 // VERSION-END

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 // The stand-in release server, started on a free loopback port, serving the built beta installer
@@ -9,7 +11,7 @@ public sealed class ReleaseServer : IDisposable
 {
     internal readonly string Installer = Path.Combine(Environment.GetEnvironmentVariable("AL_MARS_LAYOUT"), "..", "al-mars-loader.exe");
     readonly Process server;
-    readonly string folder = Path.Combine(Path.GetTempPath(), "al-mars-release-" + Guid.NewGuid().ToString("N"));
+    internal readonly string folder = Path.Combine(Path.GetTempPath(), "al-mars-release-" + Guid.NewGuid().ToString("N"));
 
     public ReleaseServer()
     {
@@ -43,6 +45,30 @@ public class ReleaseUpdatesTests : IClassFixture<ReleaseServer>
         Directory.Delete(Path.GetDirectoryName(download), true);
         // The stable URL serves a beta installer here, so its manifest is of the wrong channel.
         Assert.Equal("Unexpected AL-MARS update channel.", Assert.Throws<InvalidDataException>(() => ReleaseUpdates.FetchStable()).Message);
+    }
+
+    [Fact]
+    public void AnUpdateFromTheStableManifestDownloadsAndStartsTheStableInstaller()
+    {
+        // For this test the stable route serves the stable installer, to a stable installation older than it.
+        string stable = Environment.GetEnvironmentVariable("AL_MARS_STABLE_INSTALLER"), served = Path.Combine(server.folder, "stable", "al-mars-loader.exe");
+        string installation = Path.Combine(Path.GetTempPath(), "al-mars-stable-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(installation);
+        File.WriteAllText(Path.Combine(installation, "AL-MARS-VERSION.JSON"), "{\"Channel\":\"stable\",\"Version\":\"1.1.9\"}");
+        File.Copy(stable, served, true);
+        string[] before = Directory.GetDirectories(Path.GetTempPath(), "AL-MARS-UPDATE-*");
+        // Yes to the update question; an error box after it would make BeforePlay return true.
+        using (var timer = new Timer { Interval = 100 })
+        {
+            timer.Tick += delegate { foreach (Form box in Application.OpenForms.Cast<Form>().ToArray()) box.DialogResult = DialogResult.Yes; };
+            timer.Start();
+            try { Assert.False(ReleaseUpdates.BeforePlay(installation, true, false, ReleaseUpdates.FetchStable)); }
+            finally { File.Copy(server.Installer, served, true); }
+        }
+        string download = Directory.GetDirectories(Path.GetTempPath(), "AL-MARS-UPDATE-*").Except(before).Single();
+        Process.Start("pkill", "-f " + download).WaitForExit();
+        Assert.Equal(File.ReadAllBytes(stable), File.ReadAllBytes(Path.Combine(download, "al-mars-loader.exe")));
+        Directory.Delete(download, true); Directory.Delete(installation, true);
     }
 
     [Theory]
