@@ -199,7 +199,7 @@ internal sealed class RamPlay{
     // Without patches or a probe there is no probe result. Coordinate notes are then off too, so
     // the null is never read.
     MemoryPatcher.PatchResult probe=options.ApplyPatches?MemoryPatcher.PatchProcessSafely(process,target,options,delegate(string text){Note(text,false);}):(options.Probe?MemoryPatcher.PatchProcessUnverified(process,target,options,delegate(string text){Note(text,false);}):null);
-    if(probe!=null && probe.ModuleName!=version)throw new IOException("The game version changed during memory verification.");
+    if(probe!=null && probe.Version!=version)throw new IOException("The game version changed during memory verification.");
     if(HashFile(target)!=digest)throw new IOException("AL.EXE changed during memory verification.");
     if(probe!=null)Note((options.ApplyPatches?"RAM fixes verified: "+probe.BlockCount:"Original RAM signatures verified: "+probe.Segments.Count)+"; code physical address "+probe.SegmentBaseOffset.ToString("X")+"; RAM host address "+probe.AddressBase.ToString("X"),false);
     Note("Alien Legacy is running. Close the game window to return.");
@@ -208,16 +208,16 @@ internal sealed class RamPlay{
      while(verifyTimer.ElapsedMilliseconds<20000){
       if(process.HasExited)throw new IOException(activeRuntime+" exited before the game entered graphics mode.");
       // Polls every 200 ms for up to 20 s until BIOS video mode 0x13 is reported.
-      mode=MemoryPatcher.ReadProcessStatus(process,probe);if(mode==0x13)break;Thread.Sleep(200);
+      mode=MemoryPatcher.ReadVideoMode(process,probe);if(mode==0x13)break;Thread.Sleep(200);
      }if(mode!=0x13)throw new IOException("The game did not reach its expected graphics mode during the launch check.");
      // Clamped to 1 to 5 seconds, so ProbeSeconds 0 gives 1 and 10 gives 5.
      int checkSeconds=Math.Max(1,Math.Min(5,options.ProbeSeconds));
      // A true result means the emulator quit within the check window, which fails the check.
      if(process.WaitForExit(checkSeconds*1000))throw new IOException(activeRuntime+" exited during the launch check.");
-     mode=MemoryPatcher.ReadProcessStatus(process,probe);MemoryPatcher.RewriteSegments(process,probe);
+     mode=MemoryPatcher.ReadVideoMode(process,probe);MemoryPatcher.RewriteSegments(process,probe);
      if(options.ApplyPatches){
       byte[] ring=MemoryPatcher.ReadCoordinateNotes(process,probe);if(ring==null)throw new IOException("Coordinate ring remained busy during the launch check.");Note("Coordinate monitor readback verified: "+ring.Length+" bytes.",false);
-      byte[] displayedRing=MemoryPatcher.ReadExtendedBlock(process,probe);if(displayedRing==null||displayedRing.Length!=1540)throw new IOException("Displayed coordinate ring was not verified.");Note("Displayed coordinate readback verified: "+displayedRing.Length+" bytes.",false);
+      byte[] displayedRing=MemoryPatcher.ReadRawRing(process,probe);if(displayedRing==null||displayedRing.Length!=1540)throw new IOException("Displayed coordinate ring was not verified.");Note("Displayed coordinate readback verified: "+displayedRing.Length+" bytes.",false);
      }
      Note("Post-launch BIOS video mode: "+mode.ToString("X2"),false);if(mode!=0x13)throw new IOException("The game did not reach its expected graphics mode during the launch check.");
      Note(options.ApplyPatches?"Launch check passed: all RAM fixes verified and game graphics mode 13 reached.":"Launch check passed: original RAM signatures unchanged and game graphics mode 13 reached. No fixes applied.",false);
@@ -237,7 +237,7 @@ internal sealed class RamPlay{
        // Observe runs only for a readable ring. The displayed block is observed separately, so
        // both can report a change.
        bool changed=ring!=null && coordinates.Observe(ring);
-       byte[] displayed=MemoryPatcher.ReadExtendedBlock(process,probe);
+       byte[] displayed=MemoryPatcher.ReadRawRing(process,probe);
        if(displayed!=null)changed|=coordinates.Observe(displayed);
        if(changed){
         if(options.Coordinates!=null)options.Coordinates(coordinates.Display);

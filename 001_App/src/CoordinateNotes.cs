@@ -17,7 +17,7 @@ sealed class CoordinateNotes
     internal const int RingBytes=68; // uint sequence + 32 uint16 indexes
     internal const int TextRingBytes=4+32*8; // uint sequence + 32 (table tag, uint32 index) pairs
     internal const int RawRingBytes=4+4*384; // uint sequence + four 384-byte text slots
-    internal static int MailboxOffset(string version) { return EmbeddedTable.GetId(version); }
+    internal static int MailboxOffset(string version) { return EmbeddedTable.MailboxOffset(version); }
     uint seen,seenRaw;
     readonly string[] texts;
     readonly Dictionary<uint,string[]> tables=new Dictionary<uint,string[]>();

@@ -21,7 +21,7 @@ public class EditionTests
         int start, size;
         Assert.Equal(name, Patcher.GetExecutableId(bytes, new PlayOptions()));
         Assert.True(Patcher.CodeObject(bytes, out start, out size));
-        Assert.InRange(EmbeddedTable.GetId(name), 0, size - 1812);
+        Assert.InRange(EmbeddedTable.MailboxOffset(name), 0, size - 1812);
     }
 
     [Fact]
@@ -30,7 +30,7 @@ public class EditionTests
         byte[] bytes = Executable("1.01");
         bytes[0x50]++;
         Assert.Equal("The original AL.EXE is not a recognized English 1.01 or CD 1.10 executable.", Assert.Throws<InvalidDataException>(() => Patcher.GetExecutableId(bytes, new PlayOptions())).Message);
-        Assert.Equal("Unknown coordinate layout.", Assert.Throws<InvalidDataException>(() => EmbeddedTable.GetId("2.00")).Message);
+        Assert.Equal("Unknown coordinate layout.", Assert.Throws<InvalidDataException>(() => EmbeddedTable.MailboxOffset("2.00")).Message);
     }
 
     [Fact]

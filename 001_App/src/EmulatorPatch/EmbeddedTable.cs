@@ -102,7 +102,7 @@ namespace EmulatorPatch
         /// <summary>
         /// The offset of the coordinate mailbox in the code object of the edition named version.
         /// </summary>
-        internal static int GetId(string version)
+        internal static int MailboxOffset(string version)
         {
             foreach (TableEntry entry in GetEntries())
                 if (entry.Name == version)

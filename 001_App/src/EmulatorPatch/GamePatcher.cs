@@ -168,7 +168,7 @@ namespace EmulatorPatch
         /// Sends the bytes in chunks of 32. Every reply must contain the acknowledgement text, or
         /// the write counts as failed.
         /// </summary>
-        private void Dump(int start, byte[] bytes)
+        private void WriteMemory(int start, byte[] bytes)
         {
             for (int offset = 0; offset < bytes.Length; offset += 32)
             {
@@ -329,7 +329,7 @@ namespace EmulatorPatch
                 // All sites are written before any is checked, so a mismatch found below reflects
                 // the final state of memory, not a partly written one.
                 for (int index = matched.Sites.Count - 1; index >= 0; index--)
-                    Dump(loadBase + matched.Sites[index].Offset, matched.Sites[index].ReplaceBytes);
+                    WriteMemory(loadBase + matched.Sites[index].Offset, matched.Sites[index].ReplaceBytes);
                 Command(App.Localization.StringTable.Text69());
                 var afterBytes = File.ReadAllBytes(edited);
                 foreach (PatchSite site in matched.Sites)

@@ -19,7 +19,7 @@ namespace EmulatorPatch
     {
         internal sealed class PatchResult
         {
-            public string ModuleName;
+            public string Version;
             public int BlockCount;
             public List<long> Segments = new List<long>();
             public long SegmentBaseOffset;
@@ -67,7 +67,7 @@ namespace EmulatorPatch
             return result;
         }
 
-        internal static byte ReadProcessStatus(Process process, PatchResult probe)
+        internal static byte ReadVideoMode(Process process, PatchResult probe)
         {
             return Use(process, probe, false, handle => Read(handle, probe, probe.AddressBase + VideoMode, 1)[0]);
         }
@@ -84,7 +84,7 @@ namespace EmulatorPatch
 
         internal static byte[] ReadCoordinateNotes(Process process, PatchResult probe) { return ReadRing(process, probe, 0, TextRing); }
 
-        internal static byte[] ReadExtendedBlock(Process process, PatchResult probe) { return ReadRing(process, probe, RawRingAt, RawRing); }
+        internal static byte[] ReadRawRing(Process process, PatchResult probe) { return ReadRing(process, probe, RawRingAt, RawRing); }
 
         /// <summary>
         /// The game keeps a ring's sequence odd while it writes; a ring read while it is odd, or whose
@@ -92,7 +92,7 @@ namespace EmulatorPatch
         /// </summary>
         static byte[] ReadRing(Process process, PatchResult probe, int offset, int length)
         {
-            long at = probe.AddressBase + probe.SegmentBaseOffset + EmbeddedTable.GetId(probe.ModuleName) + offset;
+            long at = probe.AddressBase + probe.SegmentBaseOffset + EmbeddedTable.MailboxOffset(probe.Version) + offset;
             return Use(process, probe, false, handle => { byte[] ring = Read(handle, probe, at, length); uint sequence = BitConverter.ToUInt32(ring, 0); return (sequence & 1) != 0 || BitConverter.ToUInt32(Read(handle, probe, at, 4), 0) != sequence ? null : ring; });
         }
 
@@ -102,8 +102,8 @@ namespace EmulatorPatch
         /// </summary>
         static PatchResult Locate(Process process, string target, PlayOptions options, bool original, Func<string, bool> select)
         {
-            var result = new PatchResult { ModuleName = Patcher.GetExecutableId(File.ReadAllBytes(target), options), ProcessId = process.Id, Started = process.StartTime };
-            foreach (EmbeddedTable.TableEntry entry in EmbeddedTable.GetEntries()) if (entry.Name == result.ModuleName) foreach (EmbeddedTable.TableSection section in entry.Sections) if (section.Key != null && section.Key.Length > 0) result.Image.Add(section);
+            var result = new PatchResult { Version = Patcher.GetExecutableId(File.ReadAllBytes(target), options), ProcessId = process.Id, Started = process.StartTime };
+            foreach (EmbeddedTable.TableEntry entry in EmbeddedTable.GetEntries()) if (entry.Name == result.Version) foreach (EmbeddedTable.TableSection section in entry.Sections) if (section.Key != null && section.Key.Length > 0) result.Image.Add(section);
             var seen = new HashSet<byte>(); int total = 0;
             foreach (EmbeddedTable.TableSection section in result.Image) { total += section.Key.Length; foreach (byte b in section.Key) seen.Add(b); }
             if (total < 8 || seen.Count < 2) throw new IOException("No nontrivial memory signature is available.");
