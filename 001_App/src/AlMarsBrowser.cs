@@ -217,7 +217,7 @@ internal sealed class RamPlay{
      mode=MemoryPatcher.ReadVideoMode(process,probe);MemoryPatcher.RewriteSegments(process,probe);
      if(options.ApplyPatches){
       byte[] ring=MemoryPatcher.ReadCoordinateNotes(process,probe);if(ring==null)throw new IOException("Coordinate ring remained busy during the launch check.");Note("Coordinate monitor readback verified: "+ring.Length+" bytes.",false);
-      byte[] displayedRing=MemoryPatcher.ReadRawRing(process,probe);if(displayedRing==null||displayedRing.Length!=1540)throw new IOException("Displayed coordinate ring was not verified.");Note("Displayed coordinate readback verified: "+displayedRing.Length+" bytes.",false);
+      byte[] displayedRing=MemoryPatcher.ReadRawRing(process,probe);if(displayedRing==null||displayedRing.Length!=CoordinateNotes.RawRingBytes)throw new IOException("Displayed coordinate ring was not verified.");Note("Displayed coordinate readback verified: "+displayedRing.Length+" bytes.",false);
      }
      Note("Post-launch BIOS video mode: "+mode.ToString("X2"),false);if(mode!=0x13)throw new IOException("The game did not reach its expected graphics mode during the launch check.");
      Note(options.ApplyPatches?"Launch check passed: all RAM fixes verified and game graphics mode 13 reached.":"Launch check passed: original RAM signatures unchanged and game graphics mode 13 reached. No fixes applied.",false);

@@ -72,7 +72,7 @@ internal sealed class PlayWindow : Form {
         // WASD is taken from NavigationEnabled and AZERTY is always forced off; the WASD checkbox
         // also resets AZERTY whenever it changes.
         options = settings; options.ExplorationWasd = options.NavigationEnabled; options.ExplorationAzerty = false;
-        Text = "AL-MARS v1.1.12"; ClientSize = new Size(674, 866); Padding = new Padding(12);
+        Text = "AL-MARS v" + LauncherVersion.Current; ClientSize = new Size(674, 866); Padding = new Padding(12);
         BackColor = bg; ForeColor = ink; Font = new Font("Segoe UI", 10);
         FormBorderStyle = FormBorderStyle.Sizable; MaximizeBox = true; StartPosition = FormStartPosition.CenterScreen;
         MinimumSize = SizeFromClientSize(new Size(674, 400));
@@ -82,7 +82,7 @@ internal sealed class PlayWindow : Form {
         // 30-pixel title bar, the height becomes min(866, max(250, 718)) = 718.
         ClientSize = new Size(ClientSize.Width, Math.Min(ClientSize.Height, Math.Max(250, Screen.FromControl(this).WorkingArea.Height - titleBarHeight - 20)));
 
-        Controls.Add(new Label { Text = "AL-MARS v1.1.12", Location = new Point(30, 24), Size = new Size(450, 20), ForeColor = accent, Font = new Font("Segoe UI", 10, FontStyle.Bold) });
+        Controls.Add(new Label { Text = "AL-MARS v" + LauncherVersion.Current, Location = new Point(30, 24), Size = new Size(450, 20), ForeColor = accent, Font = new Font("Segoe UI", 10, FontStyle.Bold) });
         french = ButtonAt("FR", new Point(518, 19), new Size(44, 30));
         english = ButtonAt("EN", new Point(570, 19), new Size(44, 30));
         french.AccessibleName = "Français";

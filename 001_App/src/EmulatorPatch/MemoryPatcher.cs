@@ -48,7 +48,7 @@ namespace EmulatorPatch
         [DllImport("kernel32.dll", SetLastError = true)] static extern int ResumeThread(IntPtr thread);
         [DllImport("kernel32.dll", SetLastError = true)] static extern bool CloseHandle(IntPtr handle);
 
-        const int Bios = 0xFFFF0, VideoMode = 0x449, TextRing = 4 + 32 * 8, RawRing = 4 + 4 * 384, RawRingAt = 272;
+        const int Bios = 0xFFFF0, VideoMode = 0x449, RawRingAt = 272;
         const long ScanBudget = 1L << 30;
 
         internal static PatchResult PatchProcessSafely(Process process, string target, PlayOptions options, Action<string> log)
@@ -82,9 +82,9 @@ namespace EmulatorPatch
             Use(process, probe, false, handle => { for (int i = 0; i < probe.Sections.Count; i++) if (!GamePatcher.SequenceAt(Read(handle, probe, probe.Segments[i], probe.Sections[i].Key.Length), 0, probe.Sections[i].Key)) throw new IOException("The original game image or its unique location changed during read-only verification."); return 0; });
         }
 
-        internal static byte[] ReadCoordinateNotes(Process process, PatchResult probe) { return ReadRing(process, probe, 0, TextRing); }
+        internal static byte[] ReadCoordinateNotes(Process process, PatchResult probe) { return ReadRing(process, probe, 0, CoordinateNotes.TextRingBytes); }
 
-        internal static byte[] ReadRawRing(Process process, PatchResult probe) { return ReadRing(process, probe, RawRingAt, RawRing); }
+        internal static byte[] ReadRawRing(Process process, PatchResult probe) { return ReadRing(process, probe, RawRingAt, CoordinateNotes.RawRingBytes); }
 
         /// <summary>
         /// The game keeps a ring's sequence odd while it writes; a ring read while it is odd, or whose
