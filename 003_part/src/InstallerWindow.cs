@@ -55,11 +55,11 @@ internal sealed class InstallerWindow : Form
         status.AccessibleRole = AccessibleRole.StaticText;
         try
         {
-            using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Classes\al-mars"))
+            using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Installation.RegistryPath))
             {
                 // The registration is trusted only when its Owner value matches, so another
                 // program's al-mars handler is not mistaken for this installation.
-                if (key != null && (string)key.GetValue("Owner") == "ZalvoDex.AL-MARS")
+                if (key != null && (string)key.GetValue("Owner") == Installation.Owner)
                 {
                     var directory = key.GetValue("InstallDirectory") as string;
                     if (directory != null && Directory.Exists(directory))
@@ -133,13 +133,13 @@ internal sealed class InstallerWindow : Form
         // nothing to return to stable.
         if (busy || !registeredInstallation) return;
         const string channel = "stable";
-        var target = T("Revenir à la version stable publiée ?", "Return to the published stable version?");
-        if (MessageBox.Show(this, target + T(" Le jeu, les sauvegardes et les réglages seront conservés. Ferme le lanceur et le jeu avant de continuer.", " Your game, saves and settings will be preserved. Close the launcher and game before continuing."), "AL-MARS", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
+        var question = T("Revenir à la version stable publiée ?", "Return to the published stable version?");
+        if (MessageBox.Show(this, question + T(" Le jeu, les sauvegardes et les réglages seront conservés. Ferme le lanceur et le jeu avant de continuer.", " Your game, saves and settings will be preserved. Close the launcher and game before continuing."), "AL-MARS", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
         busy = true; install.Enabled = false; switchChannelButton.Enabled = false; openFolder.Enabled = false;
         string download = null;
         try
         {
-            Installation.CheckProtocolOwner(@"Software\Classes\al-mars");
+            Installation.CheckProtocolOwner(Installation.RegistryPath);
             SetStatus("Téléchargement et installation du canal " + channel + "…", "Downloading and installing the " + channel + " channel…");
             // Download and install run off the UI thread; download is captured so the finally
             // block can delete it even if installing throws.
@@ -152,7 +152,7 @@ internal sealed class InstallerWindow : Form
             await Task.Run(installChannel);
             // Protocol registration runs on the UI thread after the background install finishes,
             // and points the link handler at the folder just updated.
-            Installation.RegisterProtocol(installationDirectory, @"Software\Classes\al-mars");
+            Installation.RegisterProtocol(installationDirectory, Installation.RegistryPath);
             installed = installationDirectory;
             SetStatus("Canal " + channel + " installé. Jeu, sauvegardes et réglages conservés. Les mises à jour suivront ce canal.", "Installed " + channel + " channel. Game, saves and settings preserved. Updates will follow this channel.");
             MessageBox.Show(this, status.Text, "AL-MARS", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -232,9 +232,9 @@ internal sealed class InstallerWindow : Form
             // launches; the catch block relies on this to report that the installation was kept.
             if (installed == null)
             {
-                Installation.CheckProtocolOwner(@"Software\Classes\al-mars");
+                Installation.CheckProtocolOwner(Installation.RegistryPath);
                 var target = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "AL-MARS");
-                using (var registration = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Classes\al-mars"))
+                using (var registration = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Installation.RegistryPath))
                 {
                     var registered = registration == null ? null : registration.GetValue("InstallDirectory") as string;
                     // A registered folder that still exists is reused so updates land in place.
@@ -281,7 +281,7 @@ internal sealed class InstallerWindow : Form
                     }
                 });
             }
-            Installation.RegisterProtocol(installed, @"Software\Classes\al-mars");
+            Installation.RegisterProtocol(installed, Installation.RegistryPath);
             LaunchCommands.LaunchPlay(installed, english ? "en" : "fr");
             SetStatus("AL-MARS " + BuildInfo.Version + " est prêt. Jeu, sauvegardes et réglages conservés.", "AL-MARS " + BuildInfo.Version + " is ready. Game, saves and settings preserved.");
             install.Text = T("Ouvrir PLAY-AL-MARS.exe", "Open PLAY-AL-MARS.exe");
