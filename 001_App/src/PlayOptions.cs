@@ -117,11 +117,11 @@ sealed class PlayOptions
     }
     public void SavePreferences()
     {
-        var options = Path.Combine(Root, "OPTIONS.INI");
+        var file = Path.Combine(Root, "OPTIONS.INI");
         // Written to a uniquely named temp file and then moved over, so a failed write never
         // leaves a partial OPTIONS.INI. The finally block removes the temp file if the move did
         // not happen.
-        var temp = options + "." + Guid.NewGuid().ToString("N") + ".TMP";
+        var temp = file + "." + Guid.NewGuid().ToString("N") + ".TMP";
         try
         {
             File.WriteAllText(temp,
@@ -132,7 +132,7 @@ sealed class PlayOptions
                 "exploration-azerty=" + ExplorationAzerty.ToString().ToLowerInvariant() + "\r\n" +
                 "mods=" + Mods.ToString().ToLowerInvariant() + "\r\n" +
                 "random-portraits=" + RandomPortraits.ToString().ToLowerInvariant() + "\r\n", new UTF8Encoding(false));
-            EmulatorPatch.Patcher.MoveFileReplacing(temp, options);
+            EmulatorPatch.Patcher.MoveFileReplacing(temp, file);
         }
         finally
         {

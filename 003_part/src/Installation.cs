@@ -222,7 +222,7 @@ static class Installation {
             while (offset < data.Length && (read = input.Read(data, offset, data.Length - offset)) > 0) offset += read;
             if (offset != data.Length) throw new IOException("Incomplete channel installer.");
         }
-        object[] answer;
+        string hash, version; byte[] package;
         AppDomainSetup setup = new AppDomainSetup();
         setup.ApplicationBase = Path.GetDirectoryName(typeof(ChannelPackageReader).Assembly.Location);
         // The package reader runs in its own AppDomain that is always unloaded, so nothing it
@@ -238,19 +238,18 @@ static class Installation {
                     // The response may hold at most the 100 MB package limit plus 4096 bytes for
                     // the two strings and the length.
                     if (response.Length > 104857600L + 4096L) throw new InvalidDataException("Oversized package response.");
-                    string name = binary.ReadString(), version = binary.ReadString();
+                    // The first string is the installer's BuildInfo.PayloadSha256, the expected hash for Update.
+                    hash = binary.ReadString(); version = binary.ReadString();
                     int length = binary.ReadInt32();
                     if (length < 0 || length > 104857600L) throw new InvalidDataException("Invalid package length.");
-                    byte[] package = binary.ReadBytes(length);
+                    package = binary.ReadBytes(length);
                     // Trailing bytes after the package are refused as well as short reads.
                     if (package.Length != length || response.Position != response.Length) throw new InvalidDataException("Incomplete package response.");
-                    answer = new object[] { package, name, version };
                 }
             }
         } finally { AppDomain.Unload(reader); }
-        // The reader's first string is the installer's BuildInfo.PayloadSha256, passed as the expected hash for Update.
-        string file = (string)answer[1]; if ((string)answer[2] != release.Version) throw new InvalidDataException("Channel installer version mismatch.");
-        using (MemoryStream stream = new MemoryStream((byte[])answer[0], false)) {
+        if (version != release.Version) throw new InvalidDataException("Channel installer version mismatch.");
+        using (MemoryStream stream = new MemoryStream(package, false)) {
             using (ZipArchive zip = new ZipArchive(stream, ZipArchiveMode.Read, true)) {
                 ZipArchiveEntry metaEntry = zip.GetEntry("AL-MARS/AL-MARS-VERSION.JSON");
                 if (metaEntry == null || metaEntry.Length > 16384) throw new InvalidDataException("Channel version metadata missing.");
@@ -263,7 +262,7 @@ static class Installation {
                 }
             }
             // Channel installs allow a downgrade only when the channel changes.
-            stream.Position = 0; Update(stream, target, file, null, true);
+            stream.Position = 0; Update(stream, target, hash, null, true);
         }
     }
 
