@@ -17,6 +17,7 @@ sealed class CoordinateNotes
     internal const int RingBytes=68; // uint sequence + 32 uint16 indexes
     internal const int TextRingBytes=4+32*8; // uint sequence + 32 (table tag, uint32 index) pairs
     internal const int RawRingBytes=4+4*384; // uint sequence + four 384-byte text slots
+    internal const int RawRingAt=272; // the raw ring's offset in the mailbox, after the text ring
     internal static int MailboxOffset(string version) { return EmbeddedTable.MailboxOffset(version); }
     uint seen,seenRaw;
     readonly string[] texts;
@@ -168,11 +169,11 @@ sealed class CoordinateNotes
     // A snapshot holds the text ring at offset 0 and the raw ring at offset 272; an odd
     // sequence in either means it is mid-write and the snapshot is ignored.
     internal bool ObserveBrowserSnapshot(byte[] snapshot) {
-        if (snapshot==null || snapshot.Length!=272+RawRingBytes) throw new InvalidDataException("Invalid browser coordinate snapshot.");
+        if (snapshot==null || snapshot.Length!=RawRingAt+RawRingBytes) throw new InvalidDataException("Invalid browser coordinate snapshot.");
         // The raw ring starts at offset 272, directly after the text ring's 4+32*8 bytes.
-        if ((BitConverter.ToUInt32(snapshot,0)&1)!=0 || (BitConverter.ToUInt32(snapshot,272)&1)!=0) return false;
+        if ((BitConverter.ToUInt32(snapshot,0)&1)!=0 || (BitConverter.ToUInt32(snapshot,RawRingAt)&1)!=0) return false;
         byte[] textRing=new byte[TextRingBytes],rawRing=new byte[RawRingBytes];
-        Array.Copy(snapshot,0,textRing,0,textRing.Length); Array.Copy(snapshot,272,rawRing,0,rawRing.Length);
+        Array.Copy(snapshot,0,textRing,0,textRing.Length); Array.Copy(snapshot,RawRingAt,rawRing,0,rawRing.Length);
         bool changed=Observe(textRing); if (Observe(rawRing)) changed=true;
         return changed;
     }

@@ -48,7 +48,7 @@ namespace EmulatorPatch
         [DllImport("kernel32.dll", SetLastError = true)] static extern int ResumeThread(IntPtr thread);
         [DllImport("kernel32.dll", SetLastError = true)] static extern bool CloseHandle(IntPtr handle);
 
-        const int Bios = 0xFFFF0, VideoMode = 0x449, RawRingAt = 272;
+        const int Bios = 0xFFFF0, VideoMode = 0x449;
         const long ScanBudget = 1L << 30;
 
         internal static PatchResult PatchProcessSafely(Process process, string target, PlayOptions options, Action<string> log)
@@ -84,7 +84,7 @@ namespace EmulatorPatch
 
         internal static byte[] ReadCoordinateNotes(Process process, PatchResult probe) { return ReadRing(process, probe, 0, CoordinateNotes.TextRingBytes); }
 
-        internal static byte[] ReadRawRing(Process process, PatchResult probe) { return ReadRing(process, probe, RawRingAt, CoordinateNotes.RawRingBytes); }
+        internal static byte[] ReadRawRing(Process process, PatchResult probe) { return ReadRing(process, probe, CoordinateNotes.RawRingAt, CoordinateNotes.RawRingBytes); }
 
         /// <summary>
         /// The game keeps a ring's sequence odd while it writes; a ring read while it is odd, or whose
